@@ -108,6 +108,7 @@ public class SaveGameSystem : MonoBehaviour
         try
         {
             File.Delete(GetSavePath());
+            savedData = new SavedData();
         }
         catch (Exception ex)
         {

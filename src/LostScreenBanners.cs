@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The banners shown on the lost screen.
+/// </summary>
+public class LostScreenBanners : MonoBehaviour
+{
+}

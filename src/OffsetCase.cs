@@ -1,0 +1,10 @@
+/// <summary>
+/// Where DevicePositionOffset moves its object.
+/// </summary>
+public enum OffsetCase
+{
+    None,
+    Top,
+    Bottom,
+    TopAndBottom
+}
