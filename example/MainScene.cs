@@ -91,7 +91,7 @@ public static class MainScene
         C<BackGroundScript>(background).color = new[] { new Color(0.3f, 0.7f, 0.9f), new Color(0.4f, 0.8f, 0.5f) };
 
         // Player
-        GameObject player = Child(null, "Player", typeof(PlayerScript));
+        GameObject player = Child(null, "Player", typeof(PlayerScript), typeof(Collider));
         player.tag = "Player";
         Child(player, "Skin", typeof(PlayerSkin));
         GameObject trail = Child(player, "Trail", typeof(TrailRenderer), typeof(TrailRendererLayerSort));
@@ -365,7 +365,10 @@ public static class MainScene
         GameObject start = Module(Child(null, "StartModule", typeof(StartModuleScript)), false);
         spawner.startModule = C<Module>(start);
         Child(start, "SpawnParticle");
-        Child(start, "Butterfly", typeof(BackAndForth)).GetComponent<BackAndForth>().isFixed = false;
+        BackAndForth butterfly = C<BackAndForth>(Child(start, "Butterfly", typeof(BackAndForth)));
+        butterfly.isFixed = false;
+        butterfly.xRange = butterfly.yRange = 1;
+        butterfly.xSpeed = butterfly.ySpeed = 0.5f;
         GameObject longStart = Child(start, "LongStart", typeof(LongStartScript));
         LongStartScript lss = C<LongStartScript>(longStart);
         lss.alfa = Child(longStart, "Alfa");

@@ -111,8 +111,7 @@ public class SaveAndHudTests : SceneTest
     public void GameOverAndRevive()
     {
         Load();
-        Host.Run(1);
-        Data._startScript.StartGame();
+        Play();
         PlayerScript.posScore = 9;
         Data.playerScript.StartDeath();
         Assert.True(Data.lostScreen.activeSelf);

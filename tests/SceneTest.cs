@@ -45,6 +45,13 @@ public abstract class SceneTest : IDisposable
         Host.Frame();
     }
 
+    /// <summary>Presses Play once the menu accepts it.</summary>
+    protected static void Play()
+    {
+        Host.Run(1);
+        DataManager.instance._startScript.StartGame();
+    }
+
     protected static DataManager Data { get { return DataManager.instance; } }
     protected static HUDScript HudScript { get { return DataManager.instance._HUDScript; } }
 
