@@ -90,7 +90,12 @@ public static class MainScene
         GameObject background = Child(null, "CatsDontSwimBackground", typeof(SpriteRenderer), typeof(BackGroundScript));
         C<BackGroundScript>(background).color = new[] { new Color(0.3f, 0.7f, 0.9f), new Color(0.4f, 0.8f, 0.5f) };
 
-        // Player
+        BuildCatSelection(data);
+        // The loading screen starts before the HUD, which may fade it out at once.
+        GameObject loading = Child(null, "LoadingScreen", typeof(RawImage), typeof(CanvasRenderer), typeof(LoadingScreenScript), typeof(Logo3D), typeof(Animator));
+        GameObject startMenu = Child(null, "StartMenu", typeof(Canvas), typeof(StartGameUIScript));
+        GameObject hud = Child(null, "HUD", typeof(Canvas), typeof(HUDScript));
+        // Player: it starts after the menu has listed the cats, which a RANDOM cat draws from.
         GameObject player = Child(null, "Player", typeof(PlayerScript), typeof(Collider));
         player.tag = "Player";
         Child(player, "Skin", typeof(PlayerSkin));
@@ -99,17 +104,14 @@ public static class MainScene
         data.playerScript = C<PlayerScript>(player);
         C<CameraFollow>(mainCamera).target = player.transform;
 
-        BuildCatSelection(data);
-        // The loading screen starts before the HUD, which may fade it out at once.
-        GameObject loading = Child(null, "LoadingScreen", typeof(RawImage), typeof(CanvasRenderer), typeof(LoadingScreenScript), typeof(Logo3D), typeof(Animator));
-        GameObject startMenu = Child(null, "StartMenu", typeof(Canvas), typeof(StartGameUIScript));
-        GameObject hud = Child(null, "HUD", typeof(Canvas), typeof(HUDScript));
         BuildHud(data, hud, player, loading);
         BuildStartMenu(data, startMenu, managers);
 
         // Prize room
         GameObject prizeCamera = Inactive(Child(null, "PrizeCamera", typeof(Camera), typeof(PrizeCameraScript)));
         C<PrizeCameraScript>(prizeCamera).character = Child(prizeCamera, "Character", typeof(PlayerSkin));
+        C<PrizeCameraScript>(prizeCamera).character.transform.localPosition = new Vector3(0, 0, 3);
+        C<PlayerSkin>(C<PrizeCameraScript>(prizeCamera).character).lookAtCamera = C<Camera>(prizeCamera);
         data._prizeCameraPrefab = C<PrizeCameraScript>(prizeCamera);
 
         BuildLevel();
