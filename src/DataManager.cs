@@ -97,7 +97,7 @@ public class DataManager : MonoBehaviour
 	
     public static int interstitialsAvoided = 0;
     int characterToGive = 0;
-    int originalChar = 0;
+    static int originalChar = 0;
 
     //Listas para obtener los personajes segun su tier*
     List<int> legendChars = new List<int>();

@@ -24,6 +24,11 @@ namespace Heyzap
 
     public static class HZInterstitialAd
     {
-        public static void Show() { Debug.Log("Ads: interstitial shown"); }
+        // Stand-in only: how many interstitials were asked for.
+        public static int shown;
+
+        static HZInterstitialAd() { Host.cleared += () => shown = 0; }
+
+        public static void Show() { Debug.Log("Ads: interstitial shown"); shown++; }
     }
 }
