@@ -253,6 +253,10 @@ public static class MainScene
         prize._PlayAgainButton = lost.transform.Find("PlayAgain").gameObject;
         prize._new = Child(reward, "New");
         prize._GiftCash = Inactive(Child(reward, "GiftCash"));
+        LocalizedVariableText cash = Label(prize._GiftCash, "Amount").gameObject.AddComponent<LocalizedVariableText>();
+        cash.setByInspector = true;
+        cash.textKey = "Reward.Cash";
+        cash.customVariable = "20";
         prize._PrizeName = Label(reward, "PrizeName");
         prize._PrizeCategory = Label(reward, "PrizeCategory");
 

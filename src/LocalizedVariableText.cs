@@ -32,7 +32,7 @@ public class LocalizedVariableText : MonoBehaviour
         if (setByInspector)
         {
             // Inspector-configured texts are rebuilt on every enable.
-            setKeyAndVariable(textKey, customVariable);
+            GetComponent<Text>().text = setKeyAndVariable(textKey, customVariable);
         }
     }
 }

@@ -22,9 +22,13 @@ public abstract class SceneTest : IDisposable
         .Select(f => (f, f.GetValue(null))).ToList();
 
     protected readonly string saveFolder = Directory.CreateTempSubdirectory("game-test").FullName;
+    // What the game and the stand-ins write to the console.
+    protected readonly StringWriter console = new StringWriter();
+    readonly TextWriter standardOutput = Console.Out;
 
     protected SceneTest()
     {
+        Console.SetOut(console);
         NewProcess();
     }
 
@@ -64,6 +68,7 @@ public abstract class SceneTest : IDisposable
 
     public void Dispose()
     {
+        Console.SetOut(standardOutput);
         Host.Clear();
         Directory.Delete(saveFolder, true);
     }
