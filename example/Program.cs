@@ -13,6 +13,7 @@ public static class Program
     {
         Host.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
         Directory.CreateDirectory(Host.persistentDataPath);
+        bool earlierSave = File.Exists(Path.Combine(Host.persistentDataPath, "Main.artiks"));
         MainScene.Register();
         Application.LoadLevel("main");
         Host.Run(3);
@@ -33,6 +34,6 @@ public static class Program
             Console.WriteLine("  " + m.name + " at x " + start + ", " + count + " coins");
         }
         Console.WriteLine("Unlocked cats: " + string.Join(", ", SaveGameSystem.getUnlockedCats()));
-        Console.WriteLine("Save file: " + Path.Combine(Application.persistentDataPath, "Main.artiks") + (SaveGameSystem.DoesSaveGameExist() ? "" : " (missing)"));
+        Console.WriteLine("Save file: " + Path.Combine(Application.persistentDataPath, "Main.artiks") + (earlierSave ? " (loaded from an earlier run)" : " (new)"));
     }
 }

@@ -133,6 +133,7 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+        static Shader() { Host.cleared += globals.Clear; }
         public static void SetGlobalColor(string name, Color value) { globals[name] = value; }
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
         public static Color GetGlobalColor(string name) { return globals.TryGetValue(name, out object v) ? (Color)v : default(Color); }
