@@ -36,6 +36,7 @@ public class MenuTests : SceneTest
         Assert.Equal(0, HudScript.loadScreen.GetComponent<UnityEngine.UI.RawImage>().crossFadeTarget);
         Host.Run(1);
         Assert.False(HudScript.loadScreen.activeSelf);
+        Assert.True(Data.mainCamera.enabled);
         Host.Run(2);
         Assert.False(HudScript.paw.activeSelf);
         Host.Run(0.3f);
@@ -45,6 +46,7 @@ public class MenuTests : SceneTest
         SaveGameSystem.setTimesPlayed(3);
         DataManager first = Data;
         HudScript.RestartGame();
+        Assert.False(Data.mainCamera.enabled);
         while (Data == first) Host.Frame();
         Data.giveTestMoney = true;
         Host.Frame();
@@ -118,6 +120,9 @@ public class MenuTests : SceneTest
         Data.GoBackFromPrizeScreen();
         Assert.True(Data.lostScreen.activeSelf && Data.mainCamera.enabled);
         Assert.False(Data._prizeCameraPrefab.gameObject.activeSelf);
+        DataManager.characterValue = 1;
+        Data.GoToPrizeScreen(false);
+        Assert.Equal(1, Data._prizeCameraPrefab.character.GetComponent<PlayerSkin>().currentSkin);
 
         Data.surprizeBox = 6;
         Data.GetRandomGift();

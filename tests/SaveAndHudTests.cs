@@ -62,6 +62,7 @@ public class SaveAndHudTests : SceneTest
         Assert.Equal("3", HudScript.checkpointText.text);
         HudScript.Purchase(2);
         Assert.Equal("1", HudScript.checkpointText.text);
+        Assert.Equal("99", HudScript.transform.Find("LostScreen/Until Reward/Text").GetComponent<UnityEngine.UI.Text>().text);
 
         PlayerScript.gamePaused = false;
         PlayerScript.posScore = 12;

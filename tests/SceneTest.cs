@@ -36,8 +36,7 @@ public abstract class SceneTest : IDisposable
     protected void NewProcess()
     {
         Host.Clear();
-        foreach ((FieldInfo field, object value) in statics)
-            field.SetValue(null, value is Array a ? a.Clone() : value is IList ? Activator.CreateInstance(value.GetType(), value) : value);
+        RestoreStatics();
         Host.persistentDataPath = saveFolder;
         MainScene.Register();
     }
@@ -66,10 +65,17 @@ public abstract class SceneTest : IDisposable
         return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
     }
 
+    static void RestoreStatics()
+    {
+        foreach ((FieldInfo field, object value) in statics)
+            field.SetValue(null, value is Array a ? a.Clone() : value is IList ? Activator.CreateInstance(value.GetType(), value) : value);
+    }
+
     public void Dispose()
     {
         Console.SetOut(standardOutput);
         Host.Clear();
+        RestoreStatics();
         Directory.Delete(saveFolder, true);
     }
 }
