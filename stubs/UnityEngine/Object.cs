@@ -87,7 +87,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || type.IsSubclassOf(typeof(Transform)))
+            if (type.IsSubclassOf(typeof(Transform)))
             {
                 transform = transform.ReplaceWith((Transform)Activator.CreateInstance(type));
                 return transform;
