@@ -242,8 +242,7 @@ public static class MainScene
         data.getRewardHud = reward;
         PrizeScreenHUDScript prize = C<PrizeScreenHUDScript>(reward);
         data._prizeCameraHUD = prize;
-        Child(reward, "Background", typeof(Image), typeof(BackgroundRandomColorScript));
-        C<BackgroundRandomColorScript>(reward.transform.Find("Background").gameObject).coloresDeLoadingScreen = new[] { new Color(1, 0.5f, 0.5f), new Color(0.5f, 1, 0.5f) };
+        C<BackgroundRandomColorScript>(Child(reward, "Background", typeof(Image), typeof(BackgroundRandomColorScript))).coloresDeLoadingScreen = new[] { new Color(1, 0.5f, 0.5f), new Color(0.5f, 1, 0.5f) };
         GameObject claimed = Child(reward, "Character Claimed");
         Button(claimed, "Share").AddComponent<TwitterImplementation>();
         prize._CharacterClaimedButtons = claimed;
@@ -355,7 +354,7 @@ public static class MainScene
         coin.AddComponent<Collider>();
         coin.AddComponent<CoinScript>().coin = Child(coin, "Coin Mesh", typeof(MeshRenderer));
         coin.GetComponent<CoinScript>().effect = C<ParticleSystem>(Child(coin, "Effect", typeof(ParticleSystem)));
-        Child(null, "CoinPooling", typeof(CoinPooling)).GetComponent<CoinPooling>().coinPrefab = coin;
+        C<CoinPooling>(Child(null, "CoinPooling", typeof(CoinPooling))).coinPrefab = coin;
 
         GameObject spawnerObject = Child(null, "ModuleSpawner", typeof(NPCSpawner), typeof(ModuleSpawner));
         NPCSpawner npcs = C<NPCSpawner>(spawnerObject);

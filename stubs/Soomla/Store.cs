@@ -24,7 +24,10 @@ namespace Soomla.Store
         public static Action<int> OnUnexpectedStoreError;
         public static Action<bool> OnRestoreTransactionsFinished;
 
-        static StoreEvents() { Host.cleared += () => OnMarketPurchase = null; Host.cleared += () => OnMarketPurchaseCancelled = null; Host.cleared += () => OnUnexpectedStoreError = null; Host.cleared += () => OnRestoreTransactionsFinished = null; }
+        static StoreEvents()
+        {
+            Host.cleared += () => { OnMarketPurchase = null; OnMarketPurchaseCancelled = null; OnUnexpectedStoreError = null; OnRestoreTransactionsFinished = null; };
+        }
     }
 
     public static class StoreInventory
