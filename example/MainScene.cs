@@ -197,7 +197,6 @@ public static class MainScene
     {
         HUDScript h = C<HUDScript>(hud);
         data._HUDScript = h;
-        C<PlayerScript>(player)._HUDScript = h;
         h.checkpointText = Label(hud, "Coins");
         h.checkpointText.gameObject.AddComponent<CounterScript>();
         h.scoreText = Label(hud, "Score");
@@ -418,10 +417,10 @@ public static class MainScene
         GameObject waypoints = Child(m, "Waypoints", typeof(Waypoints));
         for (int i = 0; i < 3; i++) Child(waypoints, "Waypoint" + i).transform.localPosition = new Vector3(-1 - 4 * i, 0, 0);
         Inactive(Child(m, "Checkpoint"));
-        GameObject stone = Child(m, "Stone", typeof(DeathScript));
+        GameObject stone = Child(m, "Stone", typeof(DeathScript), typeof(Collider));
         stone.transform.localPosition = new Vector3(-6, 0, 1);
         stone.transform.localScale = new Vector3(2, 1, 1);
-        GameObject fall = Child(m, "Waterfall", typeof(DeathScript));
+        GameObject fall = Child(m, "Waterfall", typeof(DeathScript), typeof(Collider));
         C<DeathScript>(fall).isWaterFall = true;
         return m;
     }

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The start: loads the scene "main" on the given save folder, shows the menu, presses Play, runs a few
-/// seconds and prints what a player would see.
+/// The start: loads the scene "main" on the given save folder, shows the menu, presses Play, taps three
+/// times and prints what a player would see.
 /// </summary>
 public static class Program
 {
@@ -18,13 +18,18 @@ public static class Program
         Application.LoadLevel("main");
         Host.Run(3);
         DataManager.instance._startScript.StartGame();
-        Host.Run(3);
+        // Three taps, a second apart: the cat jumps to the next waypoint and scores each time.
+        for (int tap = 0; tap < 3; tap++)
+        {
+            Host.Press(KeyCode.Mouse0);
+            Host.Run(1);
+        }
 
         HUDScript hud = DataManager.instance._HUDScript;
         Console.WriteLine();
         Console.WriteLine("Coins: " + hud.checkpointText.text);
         Console.WriteLine("Score: " + hud.scoreText.text + (PlayerScript.gamePaused ? " (paused)" : " (playing)"));
-        Console.WriteLine("Cat: " + CatSelectionData.getCatData(DataManager.characterValue).name);
+        Console.WriteLine("Cat: " + CatSelectionData.getCatData(DataManager.characterValue).name + " at x " + DataManager.instance.playerScript.transform.position.x);
         Console.WriteLine("Active modules:");
         GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin");
         foreach (Module m in ModuleSpawner.instance.nextModules)

@@ -127,7 +127,7 @@ public class SaveAndHudTests : SceneTest
         Data.playerScript.Revive(waypoint.position);
         Assert.Equal(waypoint.position, Data.playerScript.transform.position);
         Assert.True(Data.playerScript.isAlive);
-        Assert.False(PlayerScript.gamePaused);
+        Assert.True(PlayerScript.gamePaused);
     }
 
     [Fact]

@@ -48,9 +48,10 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
+        public static bool GetMouseButtonDown(int button) { return Host.keysDown.Contains(KeyCode.Mouse0 + button); }
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { None, Escape, Mouse0 }
 
     public static class Screen
     {
