@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Fabric;
@@ -56,7 +57,7 @@ public static class MainScene
     public static void Build()
     {
         // Managers
-        GameObject managers = Child(null, "DataManager", typeof(DataManager), typeof(HeyzapAdsManager), typeof(TryNBuy), typeof(VeltenixSocial), typeof(BannerManager), typeof(LostScreenBanners));
+        GameObject managers = Child(null, "DataManager", typeof(DataManager), typeof(HeyzapAdsManager), typeof(TryNBuy), typeof(VeltenixSocial), typeof(BannerManager));
         DataManager data = C<DataManager>(managers);
         data.totalCats = 50;
         C<BannerManager>(managers).debugBanners = new BannerManager.Type[0];
@@ -68,7 +69,6 @@ public static class MainScene
         social.achievements = new string[11];
         for (int i = 0; i < 11; i++) social.achievements[i] = "achievement_" + i;
         data._veltenixSocialScript = social;
-        data._banners = C<LostScreenBanners>(managers);
 
         Child(null, "SaveGameSystem", typeof(SaveGameSystem));
 
@@ -217,14 +217,17 @@ public static class MainScene
         Button(checkpoints, "ShopButton");
 
         // Lost screen
-        GameObject lost = Inactive(Child(hud, "LostScreen"));
+        GameObject lost = Inactive(Child(hud, "LostScreen", typeof(LostScreenBanners)));
         data.lostScreen = lost;
+        data._banners = C<LostScreenBanners>(lost);
         GameObject buttons = Inactive(Child(lost, "LostScreenButons"));
         h.lostScreenButtons = buttons;
         foreach (string b in new[] { "Leaderboard", "Share", "Options", "Mute" }) Button(buttons, b);
         C<Text>(Button(lost, "PlayAgain").transform.Find("Text").gameObject).text = "PLAY";
         GameObject untilReward = Child(lost, "Until Reward", typeof(AnimScript), typeof(Animator));
         Label(untilReward, "Text");
+        // One banner per type, in the enum's order; "Until Reward" is UntilReward's.
+        data._banners.banners = Enum.GetNames(typeof(BannerManager.Type)).Select(b => b == "UntilReward" ? untilReward : Child(lost, b)).ToArray();
 
         // Options menu: one button per option
         GameObject options = Child(lost, "OptionsMenu");

@@ -8,6 +8,11 @@ public class AnimScript : MonoBehaviour
 {
     public static int buttonsShowed = 0;
 
+    void OnEnable()
+    {
+        CallUntilReward();
+    }
+
     // Monedas que faltan para el siguiente regalo de 100 monedas
     public void CallUntilReward()
     {

@@ -149,23 +149,61 @@ public class MenuTests : SceneTest
         Assert.All(Enumerable.Range(0, 20), i => Assert.Contains(Data.getRandomCharacter(), new[] { 0, 1 }));
     }
 
+    static void Restart()
+    {
+        HudScript.RestartGame();
+        Host.Run(1.1f);
+        Host.Frame();
+    }
+
+    static void Die()
+    {
+        Play();
+        Data.playerScript.StartDeath();
+    }
+
+    static bool Shown(string banner) { return Data.lostScreen.transform.Find(banner).gameObject.activeSelf; }
+
+    [Fact]
+    public void BannersOnTheLostScreen()
+    {
+        Load();
+        Die();
+        Assert.True(Shown("DailyReward"));
+        Assert.False(Shown("Until Reward") || Shown("BuyBanner"));
+        Host.Run(0.4f);
+        Assert.False(HudScript.lostScreenButtons.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(HudScript.lostScreenButtons.activeSelf);
+
+        SaveGameSystem.setCoins(88);
+        Restart();
+        Die();
+        Restart();
+        Die();
+        Assert.Equal("12", Data.lostScreen.transform.Find("Until Reward/Text").GetComponent<UnityEngine.UI.Text>().text);
+        Host.Run(0.1f);
+        Assert.Equal(1, HZInterstitialAd.shown);
+    }
+
     [Fact]
     public void RentACat()
     {
         Load();
         Data.rentACharacter(6);
-        for (int run = 0; run < 3; run++)
+        foreach (string banner in new[] { "BuyNow", "BuyNow", "LastChanceToBuy" })
         {
             Host.Run(1.1f);
             Host.Frame();
             Assert.Equal(6, Data.playerScript.GetComponentInChildren<PlayerSkin>().currentSkin);
-            Assert.Equal(0, BannerManager.instance.showBanner(B.BuyBanner));
-            Assert.Equal(1, BannerManager.instance.showBanner(run < 2 ? B.BuyNow : B.LastChanceToBuy));
-            Assert.Equal(run < 2, BannerManager.renting);
-            Data.SafeRestart();
+            Die();
+            Assert.True(Shown("BuyBanner") && Shown(banner));
+            HudScript.RestartGame();
         }
-        Assert.Equal(1, DataManager.characterValue);
         Assert.Equal(3f, BannerManager.instance.bannerTime());
+        Host.Run(1.1f);
+        Host.Frame();
+        Assert.Equal(1, Data.playerScript.GetComponentInChildren<PlayerSkin>().currentSkin);
     }
 
     static BannerManager Banners()
