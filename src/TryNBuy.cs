@@ -16,7 +16,8 @@ public class TryNBuy : MonoBehaviour
     public UnityEvent eventGamePurchased = new UnityEvent();
     public UnityEvent eventPurchaseFailed = new UnityEvent();
 
-    private bool purchaseFailed = false;
+    // Dura mientras dure el proceso, a traves de las recargas de la escena
+    private static bool purchaseFailed = false;
 
     void Awake()
     {

@@ -314,4 +314,26 @@ public class MenuTests : SceneTest
         Assert.True(Find("HUD/CheckpointHolder/Checkpoints/ShopButton").activeSelf);
         Assert.True(TryNBuy.instance.canPlay());
     }
+
+    [Fact]
+    public void TryAndBuyHoldsAcrossLaunches()
+    {
+        DataManager.FRENCH_PREMIUM_BUILD = DataManager.FRENCH_PREMIUM_TRYNBUY = true;
+        Load();
+        for (int play = 0; play < 3; play++)
+        {
+            Die();
+            Restart();
+        }
+        Assert.Empty(BillingClient.requests);
+        NewProcess();
+        DataManager.FRENCH_PREMIUM_BUILD = DataManager.FRENCH_PREMIUM_TRYNBUY = true;
+        Load();
+        Play();
+        Assert.True(PlayerScript.gamePaused);
+        Assert.Single(BillingClient.requests);
+        Host.Frame();
+        Restart();
+        Assert.True(Menu.tryNBuyButtonSMS.activeSelf);
+    }
 }

@@ -2,6 +2,9 @@
 // Physics, yield instructions and inspector attributes): what the device would give comes from Host's settings.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,17 +22,36 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
     }
 
-    // Kept in memory for the process.
+    // Kept in a file in persistentDataPath, so that they last from one launch to the next as on a device: read at
+    // first use in a launch, written at each change.
     public static class PlayerPrefs
     {
         public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Host.prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static void SetInt(string key, int value) { Host.prefs[key] = value; }
+        public static int GetInt(string key, int defaultValue) { return Prefs().TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+        public static void SetInt(string key, int value) { Prefs()[key] = value; Write(); }
         public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { return Host.prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { Host.prefs[key] = value; }
-        public static bool HasKey(string key) { return Host.prefs.ContainsKey(key); }
-        public static void DeleteAll() { Host.prefs.Clear(); }
+        public static float GetFloat(string key, float defaultValue) { return Prefs().TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+        public static void SetFloat(string key, float value) { Prefs()[key] = value; Write(); }
+        public static bool HasKey(string key) { return Prefs().ContainsKey(key); }
+        public static void DeleteAll() { Prefs().Clear(); Write(); }
+
+        static string FilePath { get { return Path.Combine(Host.persistentDataPath, "PlayerPrefs.txt"); } }
+
+        // One line a value: its type, its key and the value, tab-separated.
+        static Dictionary<string, object> Prefs()
+        {
+            if (Host.prefs != null) return Host.prefs;
+            Host.prefs = new Dictionary<string, object>();
+            if (File.Exists(FilePath))
+                foreach (string[] line in File.ReadAllLines(FilePath).Select(l => l.Split('\t')))
+                    Host.prefs[line[1]] = line[0] == "int" ? (object)int.Parse(line[2], CultureInfo.InvariantCulture) : float.Parse(line[2], CultureInfo.InvariantCulture);
+            return Host.prefs;
+        }
+
+        static void Write()
+        {
+            File.WriteAllLines(FilePath, Host.prefs.Select(p => (p.Value is int ? "int" : "float") + "\t" + p.Key + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+        }
     }
 
     public static class Application
