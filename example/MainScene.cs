@@ -20,10 +20,14 @@ public static class MainScene
     public static void Register()
     {
         Host.Scene("main", Build);
-        foreach (string id in storeIds) StoreInfo.AddMarketItem(id, id.StartsWith("coinpack") ? "$" + (id[8] - '0') * 2 + ".99" : id.StartsWith("charpack") ? "$9.99" : "$0.99");
-        GameObject skinMesh = Host.Prefab("MeshOlympics");
-        skinMesh.AddComponent<MeshRenderer>();
-        Host.Resource("Skin/Olympics/Modules/MeshOlympics", skinMesh);
+        foreach (string id in storeIds) StoreInfo.AddMarketItem(id, id.StartsWith("coinpack") ? "$" + (id[8] - '0') * 2 + ".99" : id == "charpack_doubleprice" ? "$19.99" : id == "charpack" ? "$9.99" : "$0.99");
+        // The module mesh of each skin the catalogue names (blank placeholders).
+        foreach (string skin in new[] { "Olympics", "Halloween", "Monopoly" })
+        {
+            GameObject skinMesh = Host.Prefab("Mesh" + skin);
+            skinMesh.AddComponent<MeshRenderer>();
+            Host.Resource("Skin/" + skin + "/Modules/Mesh" + skin, skinMesh);
+        }
     }
 
     /// <summary>A new object under parent (a root when parent is null) with the given components.</summary>
@@ -168,7 +172,7 @@ public static class MainScene
         Cat(scroll, 5, "Siamese", CatSelectionData.CatCategory.CATEGORY_RARE, "Default", true);
         Cat(scroll, 6, "Sphynx", CatSelectionData.CatCategory.CATEGORY_EPIC, "Default", true);
         Cat(scroll, 7, "Athlete", CatSelectionData.CatCategory.CATEGORY_LEGEND, "Olympics", true).skinColor = new Color(0.9f, 0.8f, 0.2f);
-        Cat(scroll, 8, "Pumpkin", CatSelectionData.CatCategory.CATEGORY_LEGEND, "Halloween", true);
+        Cat(scroll, 8, "Pumpkin", CatSelectionData.CatCategory.CATEGORY_LEGEND, "Halloween", true).skinColor = new Color(0.9f, 0.5f, 0.1f);
         Cat(scroll, 9, "Tycoon", CatSelectionData.CatCategory.CATEGORY_RARE, "Monopoly", true);
         Cat(scroll, 22, "Pixel", CatSelectionData.CatCategory.CATEGORY_EPIC, "Default", true).infoText = "Shop.CatInfo";
         Cat(scroll, 29, "American", CatSelectionData.CatCategory.CATEGORY_RARE, "Default", true).flagTexture = new Texture2D(1, 1, TextureFormat.RGB24, false);
@@ -237,6 +241,8 @@ public static class MainScene
             C<ClickedOpt>(b).OptionsType = o;
             C<ClickedOpt>(b).imagenDelBoton = C<Image>(b);
             C<ClickedOpt>(b).onOff = new[] { new Sprite { name = "on" }, new Sprite { name = "off" } };
+            // Mute shows "on" and Notifications "off" until ClickedOpt.Start finds otherwise.
+            if (o == ClickedOpt.Options.Mute || o == ClickedOpt.Options.Notifications) C<Image>(b).sprite = C<ClickedOpt>(b).onOff[o == ClickedOpt.Options.Mute ? 0 : 1];
         }
 
         // Prize HUD
@@ -363,10 +369,15 @@ public static class MainScene
         npcs.moduleSpawnProbability = 0.5f;
         npcs.npcs = new NPC[] { Frog(), Bird() };
         ModuleSpawner spawner = C<ModuleSpawner>(spawnerObject);
+        // Modules 1 to 29, named as ModuleSpawner looks them up: the first two are the easy ones.
+        GameObject[] modules = new GameObject[29];
+        string[] kinds = { "Rocks", "Logs", "Falls" };
+        for (int n = 1; n <= 29; n++)
+            modules[n - 1] = Module(Host.Prefab("M_" + n + (n == 24 ? " " : "_") + kinds[(n - 1) % 3]), n % 3 != 0);
         spawner.difficulties = new[]
         {
-            new ModuleSpawner.Modules2D { playCount = 3, modules = new[] { Module(Host.Prefab("M_1_Rocks"), true), Module(Host.Prefab("M_2_Logs"), true) } },
-            new ModuleSpawner.Modules2D { playCount = 10, modules = new[] { Module(Host.Prefab("M_3_Falls"), false), Module(Host.Prefab("M_24 Rapids"), true) } }
+            new ModuleSpawner.Modules2D { playCount = 3, modules = modules.Take(2).ToArray() },
+            new ModuleSpawner.Modules2D { playCount = 10, modules = modules.Skip(2).ToArray() }
         };
 
         GameObject start = Module(Child(null, "StartModule", typeof(StartModuleScript)), false);
@@ -391,9 +402,15 @@ public static class MainScene
         ps.riversPrefab = new[] { River("River_1"), River("River_2"), River("River_3"), River("River_4") };
         ps.lastSegment = new[] { River("Last_1"), River("Last_2") };
         ps.prefabPause = River("Nexus");
+        // With four segments the bag holds three and one move reaches the end: three segments, the pause, then
+        // the last segments.
+        ps.bolsaDePooling = 4;
+        ps.poolPositionTransition = 4;
+        ps.changeEveryXModule = 2;
+        ps.specialPrefabPlace = 3;
         GameObject riverStart = Child(null, "RiverStart");
         Child(riverStart, "SpawnPoint").transform.localPosition = new Vector3(-10, 0, 0);
-        Child(riverStart, "Spawner", typeof(SpawnerScript));
+        Child(riverStart, "Spawner", typeof(SpawnerScript), typeof(MeshRenderer));
     }
 
     // A module 10 long along -x: mesh, spawn point, two coin groups, despawn trigger, waypoints, stones.
@@ -455,7 +472,7 @@ public static class MainScene
     {
         GameObject river = Host.Prefab(name);
         Child(river, "SpawnPoint").transform.localPosition = new Vector3(-10, 0, 0);
-        Child(river, "Spawner", typeof(SpawnerScript));
+        Child(river, "Spawner", typeof(SpawnerScript), typeof(MeshRenderer));
         return river;
     }
 

@@ -271,9 +271,10 @@ public class CatTests : SceneTest
         DataManager.charSkin = "Halloween";
         module.transform.Find("Mesh").gameObject.SetActive(true);
         module.GetComponent<PrefabSkinScript>().SkinMesh();
-        Assert.True(module.transform.Find("Mesh").gameObject.activeSelf);
+        Assert.False(module.transform.Find("Mesh").gameObject.activeSelf);
+        Assert.NotNull(module.transform.Find("MeshHalloween(Clone)"));
         DataManager.charSkin = "Default";
         module.GetComponent<PrefabSkinScript>().SkinMesh();
-        Assert.Single(module.transform.Cast<Transform>(), t => t.name.StartsWith("MeshOlympics"));
+        Assert.Single(module.transform.Cast<Transform>(), t => t.name.StartsWith("MeshHalloween"));
     }
 }

@@ -44,17 +44,11 @@ public class LevelTests : SceneTest
     [Fact]
     public void LevelPoolTestModulesAndReset()
     {
-        Load();
-        ModuleSpawner spawner = ModuleSpawner.instance;
-        for (int i = 0; i < 10; i++) spawner.newModule();
-        Assert.Equal(7, spawner.nextModules.Count(m => m.name.StartsWith("M_3_")));
-
+        Application.LoadLevel("main");
+        ModuleSpawner spawner = GameObject.Find("ModuleSpawner").GetComponent<ModuleSpawner>();
         spawner.testModules = true;
-        spawner.newModule();
-        spawner.newModule();
-        Host.Set(spawner, "lastTestModule", 23);
-        spawner.newModule();
-        Assert.Equal(new[] { "M_1_Rocks", "M_2_Logs", "M_24 Rapids" }, spawner.nextModules.Skip(17).Select(m => m.name));
+        Host.Frame();
+        Assert.Equal(Enumerable.Range(1, 29), spawner.nextModules.Select(m => int.Parse(m.name.Split('_', ' ')[1])));
 
         spawner.testModules = false;
         spawner.reset();
@@ -133,28 +127,29 @@ public class LevelTests : SceneTest
         Assert.Equal(2, PoolingScript.LastSegmentList.Count);
         Assert.All(PoolingScript.rivers, r => Assert.False(r.activeSelf));
 
-        GameObject spawner = GameObject.Find("RiverStart").transform.Find("Spawner").gameObject;
-        Host.Send(spawner, "OnBecameVisible");
-        GameObject river = PoolingScript.rivers.Single(r => r.activeSelf);
-        Assert.Equal(new Vector3(-10, 0, 0), river.transform.position);
-        Assert.Equal(1, HUDScript.platformsGenerated);
-        Host.Send(spawner, "OnBecameVisible");
-        Assert.Equal(1, HUDScript.platformsGenerated);
-
-        HUDScript.platformsGenerated = PoolingScript.specialPlace;
-        Host.Send(river.transform.Find("Spawner").gameObject, "OnBecameVisible");
-        Assert.Equal(new Vector3(-20, 0, 0), GameObject.Find("Nexus(Clone)").transform.position);
-
-        SpawnerScript.gotToEnd = false;
-        Host.Send(GameObject.Find("Nexus(Clone)").transform.Find("Spawner").gameObject, "OnBecameVisible");
-        Assert.Equal(new Vector3(-30, 0, 0), PoolingScript.LastSegmentList.Single(r => r.activeSelf).transform.position);
-
         Play();
-        river.transform.Find("Spawner").GetComponent<SpawnerScript>().DestroyModule();
-        Host.Run(5.9f);
-        Assert.True(river.activeSelf);
-        Host.Run(0.1f);
-        Assert.False(river.activeSelf);
+
+        // The run: each spawner seen places the next segment, and the segment behind is given back.
+        GameObject spawner = GameObject.Find("RiverStart").transform.Find("Spawner").gameObject;
+        for (int x = -10; x >= -30; x -= 10)
+        {
+            Host.Send(spawner, "OnBecameVisible");
+            Host.Send(spawner, "OnBecameVisible");
+            GameObject river = PoolingScript.rivers.Single(r => r.activeSelf && r.transform.position.x == x);
+            spawner.GetComponent<SpawnerScript>().DestroyModule();
+            Host.Run(5.9f);
+            Assert.True(spawner.transform.parent.gameObject.activeSelf);
+            Host.Run(0.1f);
+            Assert.False(spawner.transform.parent.gameObject.activeSelf);
+            spawner = river.transform.Find("Spawner").gameObject;
+        }
+        Assert.Equal(3, HUDScript.platformsGenerated);
+        Host.Send(spawner, "OnBecameVisible");
+        spawner = GameObject.Find("Nexus(Clone)").transform.Find("Spawner").gameObject;
+        Assert.Equal(new Vector3(-40, 0, 0), spawner.transform.parent.position);
+        Host.Send(spawner, "OnBecameVisible");
+        Assert.Equal(new Vector3(-50, 0, 0), PoolingScript.LastSegmentList.Single(r => r.activeSelf).transform.position);
+
         SpawnerScript.mustDie = true;
         spawner.GetComponent<SpawnerScript>().DestroyModule();
         Host.Run(6);

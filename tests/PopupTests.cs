@@ -70,7 +70,7 @@ public class PopupTests : SceneTest
         coins.LegendaryMoreInfo();
         Assert.True(promos.legendaryPromo.gameObject.activeSelf);
         Assert.False(coins.gameObject.activeSelf);
-        Assert.Equal("$9.99", promos.legendaryPromo.doublePrice.text);
+        Assert.Equal("$19.99", promos.legendaryPromo.doublePrice.text);
         promos.legendaryPromo.packBuy();
         Assert.Contains("Store: buy charpack", console.ToString());
         promos.legendaryPromo.close();
