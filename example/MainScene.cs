@@ -78,7 +78,6 @@ public static class MainScene
 
         GameObject audio = Child(null, "Audio");
         Child(audio, "Mixer", typeof(GroupComponent));
-        data.audioMixer = audio;
 
         // Cameras, light, background
         GameObject mainCamera = Child(null, "Main Camera", typeof(Camera), typeof(Animator), typeof(CameraFollow));
@@ -89,7 +88,6 @@ public static class MainScene
         GameObject light = Child(null, "Light", typeof(UNOShaderData));
         C<UNOShaderData>(light).UNOShaderShadowColor = new Color(0.2f, 0.2f, 0.3f);
         C<UNOShaderData>(light).UNOShaderLightmapOpacity = 0.5f;
-        data.mainLight = light;
 
         GameObject background = Child(null, "CatsDontSwimBackground", typeof(SpriteRenderer), typeof(BackGroundScript));
         C<BackGroundScript>(background).color = new[] { new Color(0.3f, 0.7f, 0.9f), new Color(0.4f, 0.8f, 0.5f) };
@@ -109,7 +107,7 @@ public static class MainScene
         C<CameraFollow>(mainCamera).target = player.transform;
 
         BuildHud(data, hud, player, loading);
-        BuildStartMenu(data, startMenu, managers);
+        BuildStartMenu(data, startMenu);
 
         // Prize room
         GameObject prizeCamera = Inactive(Child(null, "PrizeCamera", typeof(Camera), typeof(PrizeCameraScript)));
@@ -156,7 +154,6 @@ public static class MainScene
         cs.BuyWithInstagram = Inactive(Child(canvas, "BuyWithInstagram"));
         cs.noAdsThing = Child(canvas, "NoAds");
         cs.noWifi = Inactive(Child(canvas, "NoWifi"));
-        cs.loadingScreen = Inactive(Child(canvas, "Loading"));
         cs.leftButton = C<Button>(Button(canvas, "Left"));
         cs.rightButton = C<Button>(Button(canvas, "Right"));
         cs.catInfoGO = Inactive(Child(canvas, "CatInfo", typeof(Animator)));
@@ -191,7 +188,7 @@ public static class MainScene
         cat.canBeGift = giftable;
         cat.storeID = giftable ? "char0" + id.ToString("00") : "-";
         GameObject character = Host.Prefab("Character" + id.ToString("00"));
-        Child(character, "Body", typeof(SpriteRenderer)).AddComponent<EntityRenderer>();
+        Child(character, "Body", typeof(SpriteRenderer));
         character.AddComponent<EntityRenderer>();
         cat.characterPrefab = character;
         return cat;
@@ -212,7 +209,6 @@ public static class MainScene
         h.paw = Inactive(Child(hud, "Paw"));
         h.highscorePopUp = Inactive(Child(hud, "HighscorePopUp"));
         h.loadingPurchaseScreen = Inactive(Child(hud, "LoadingPurchase"));
-        h.AdsManager = data.gameObject;
         Inactive(Child(hud, "Flash", typeof(Animator), typeof(FlashScreen)));
 
         GameObject checkpoints = Child(Child(hud, "CheckpointHolder", typeof(RectTransform), typeof(DevicePositionOffset)), "Checkpoints");
@@ -295,13 +291,12 @@ public static class MainScene
         logo.logoCamera.transform.localPosition = new Vector3(0, 0, -3);
     }
 
-    static void BuildStartMenu(DataManager data, GameObject menu, GameObject managers)
+    static void BuildStartMenu(DataManager data, GameObject menu)
     {
         StartGameUIScript s = C<StartGameUIScript>(menu);
         data._startScript = s;
         data._charSelectionScript.startGameUIScript = s;
         s.catSelection = data.catSelectionPrefab;
-        s.AdsManager = managers;
         s.hiddenLogo = C<HiddenLogo>(Child(menu, "HiddenLogo", typeof(HiddenLogo)));
         s.rateUsButton = Button(menu, "RateUs");
         s.rateUsButton.AddComponent<FlashButton>().color2 = new Color(1, 0.9f, 0.3f);
@@ -309,7 +304,6 @@ public static class MainScene
         s.promoBut = Button(menu, "Promo");
         s.tryNBuyButton = Button(menu, "TryNBuy");
         s.tryNBuyButtonSMS = Button(menu, "TryNBuySMS");
-        s.tryNBuyPaywall = Inactive(Child(menu, "TryNBuyPaywall"));
         Child(menu, "Buttons", typeof(RectTransform), typeof(UIBannerOfsset));
         Label(menu, "Title", "CATS").gameObject.AddComponent<FixArab>();
         GameObject tap = Child(menu, "Tap", typeof(PddTapTranslate));
@@ -361,7 +355,6 @@ public static class MainScene
         coin.tag = "Coin";
         coin.AddComponent<Collider>();
         coin.AddComponent<CoinScript>().coin = Child(coin, "Coin Mesh", typeof(MeshRenderer));
-        coin.GetComponent<CoinScript>().effect = C<ParticleSystem>(Child(coin, "Effect", typeof(ParticleSystem)));
         C<CoinPooling>(Child(null, "CoinPooling", typeof(CoinPooling))).coinPrefab = coin;
 
         GameObject spawnerObject = Child(null, "ModuleSpawner", typeof(NPCSpawner), typeof(ModuleSpawner));

@@ -530,7 +530,7 @@ public class CatSelection : MonoBehaviour {
 	//Purchase Completed or Restore Purchase transactions
 	public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) {
 		print("PURCHASEEEEEED WITH onMarketPurchase");
-		if (this != instance) return; // handler left subscribed by a screen of an earlier scene load
+		if (this != instance) return; // only the current screen handles a purchase
         if (Time.time - DataManager.instance.lastBuyTime < 2) {
             print("ERROR: More than one buy in a row, cancelling");
             return;

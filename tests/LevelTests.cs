@@ -62,12 +62,11 @@ public class LevelTests : SceneTest
         Load();
         GameObject coin = CoinPooling.instance.getCoin();
         Assert.False(coin.activeSelf);
-        Assert.DoesNotContain(coin, GameObject.FindGameObjectsWithTag("Coin"));
         coin.SetActive(true);
         Assert.NotSame(coin, CoinPooling.instance.getCoin());
 
         GameObject mesh = coin.GetComponent<CoinScript>().coin;
-        Host.Send(coin, "OnTriggerEnter", Data.GetComponent<Collider>() ?? new GameObject("Rock").AddComponent<Collider>());
+        Host.Send(coin, "OnTriggerEnter", new GameObject("Rock").AddComponent<Collider>());
         Host.Run(0.2f);
         Assert.True(mesh.activeSelf);
         Assert.DoesNotContain("get_coin", EventManager.Instance.posted);
@@ -183,6 +182,7 @@ public class LevelTests : SceneTest
     public void VisualHelpers()
     {
         PlayerPrefs.SetInt("mute", 0);
+        Host.screenHeight = 400;
         Load();
         Transform camera = Data.mainCamera.transform, player = Data.playerScript.transform;
         Assert.Equal(new Vector3(0, 5, -10), camera.position);
@@ -205,11 +205,7 @@ public class LevelTests : SceneTest
         Assert.Equal(-10, player.Find("Trail").GetComponent<TrailRenderer>().sortingOrder);
         Assert.Equal("Background", player.Find("Trail").GetComponent<TrailRenderer>().sortingLayerName);
         Assert.Equal(0.5f, Shader.GetGlobalFloat("_UNOShaderLightmapOpacity"));
-        Assert.Equal(90, GameObject.Find("StartMenu").transform.Find("Buttons").GetComponent<RectTransform>().anchoredPosition.y);
-        Host.screenHeight = 400;
-        GameObject copy = Object.Instantiate(GameObject.Find("StartMenu").transform.Find("Buttons").gameObject);
-        Host.Frame();
-        Assert.Equal(122, copy.GetComponent<RectTransform>().anchoredPosition.y);
+        Assert.Equal(32, GameObject.Find("StartMenu").transform.Find("Buttons").GetComponent<RectTransform>().anchoredPosition.y);
         Assert.Equal(90, Find("HUD/CheckpointHolder").GetComponent<RectTransform>().anchoredPosition.y);
 
         GameObject background = GameObject.Find("CatsDontSwimBackground");

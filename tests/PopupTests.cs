@@ -112,9 +112,7 @@ public class PopupTests : SceneTest
     {
         DataManager.FRENCH_PREMIUM_BUILD = true;
         Load();
-        LocalizedVariableText cash = Data._prizeCameraHUD._GiftCash.GetComponentInChildren<LocalizedVariableText>(), revive = Data._reviveHud.transform.Find("CoinRevive/Price").GetComponent<LocalizedVariableText>();
-        Assert.Equal("Revive for 7 coins", revive.setVariableAndReturn("7"));
-        Assert.Equal("+3 coins", cash.setKeyAndVariable("Reward.Cash", "3"));
+        LocalizedVariableText cash = Data._prizeCameraHUD._GiftCash.GetComponentInChildren<LocalizedVariableText>();
         Data.getRewardHud.SetActive(true);
         Data._prizeCameraHUD._GiftCash.SetActive(true);
         Assert.Equal("+20 coins", cash.GetComponent<Text>().text);

@@ -52,25 +52,11 @@ public class RunTests : SceneTest
         Assert.Equal(Vector3.zero, Cat.position);
         Assert.True(PlayerScript.gamePaused);
 
-        SaveGameSystem.setCoins(30);
         Play();
-        Tap();
         Touch(Stone);
         Host.Run(1);
         Assert.False(Find("HUD/Flash").activeSelf);
         Touch(Stone);
         Assert.False(Find("HUD/Flash").activeSelf);
-
-        Data._reviveHud.GetComponent<ReviveScript>().PayToRevive();
-        Assert.True(PlayerScript.gamePaused && HudScript.paw.activeSelf);
-        Vector3 revived = Cat.position;
-        Host.Run(1);
-        Assert.Equal(revived, Cat.position);
-        Tap();
-        Assert.False(PlayerScript.gamePaused || HudScript.paw.activeSelf);
-        Assert.Equal(revived, Cat.position);
-        Tap();
-        Assert.Equal(2, PlayerScript.posScore);
-        Assert.False(Data.lostScreen.activeSelf);
     }
 }

@@ -121,13 +121,6 @@ public class SaveAndHudTests : SceneTest
         Host.Frame();
         Assert.False(DeathCapture.instance.scoreCamera.enabled);
         Assert.False(Data.playerScript.isAlive);
-
-        Transform waypoint = Data.playerScript.FindClosestWaypoint();
-        Assert.Equal(new Vector3(-11, 0, 0), waypoint.position);
-        Data.playerScript.Revive(waypoint.position);
-        Assert.Equal(waypoint.position, Data.playerScript.transform.position);
-        Assert.True(Data.playerScript.isAlive);
-        Assert.True(PlayerScript.gamePaused);
     }
 
     [Fact]
@@ -135,18 +128,24 @@ public class SaveAndHudTests : SceneTest
     {
         Load();
         SaveGameSystem.setCoins(30);
+        Play();
+        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", ModuleSpawner.instance.nextModules[0].transform.Find("Stone").GetComponent<Collider>());
         ReviveScript revive = Data._reviveHud.GetComponent<ReviveScript>();
-        Data._reviveHud.SetActive(true);
         Host.Frame();
         Assert.True(revive.coinReviveGO.activeSelf);
         Assert.False(revive.videoReviveGO.activeSelf);
         Assert.Equal("Revive for 25 coins", revive.coinReviveTxt.text);
         revive.PayToRevive();
         Assert.Equal(5, SaveGameSystem.getCoins());
-        Assert.Equal(new Vector3(-11, 0, 0), Data.playerScript.transform.position);
-        Assert.False(Data._reviveHud.activeSelf);
+        Assert.False(Data._reviveHud.activeSelf || Data.lostScreen.activeSelf);
         Assert.Equal(50, revive.CoinsToRevive());
-        Assert.False(Data.lostScreen.activeSelf);
+        // Revived at the closest waypoint, the cat waits for a tap.
+        Assert.True(Data.playerScript.isAlive && PlayerScript.gamePaused && HudScript.paw.activeSelf);
+        Host.Run(1);
+        Host.Press(KeyCode.Mouse0);
+        Host.Frame();
+        Assert.False(PlayerScript.gamePaused || HudScript.paw.activeSelf);
+        Assert.Equal(new Vector3(-11, 0, 0), Data.playerScript.transform.position);
     }
 
     [Fact]

@@ -149,7 +149,6 @@ namespace UnityEngine
     {
         public static float Clamp01(float value) { return value < 0 ? 0 : value > 1 ? 1 : value; }
         public static int Max(int a, int b) { return Math.Max(a, b); }
-        public static float Abs(float f) { return Math.Abs(f); }
 
         public static float SmoothStep(float from, float to, float t)
         {

@@ -72,7 +72,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; }
-        public int layer { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return active && !destroyed; } }
 
@@ -312,11 +311,8 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name, false);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.activeSelfValue = source.activeSelfValue;
             map[source] = copy;
-            if (source.transform is RectTransform rt)
-                copy.AddComponent<RectTransform>().anchoredPosition = rt.anchoredPosition;
             Transform t = copy.transform;
             t.localPositionValue = source.transform.localPositionValue;
             t.localRotationValue = source.transform.localRotationValue;
