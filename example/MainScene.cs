@@ -106,7 +106,7 @@ public static class MainScene
         data.playerScript = C<PlayerScript>(player);
         C<CameraFollow>(mainCamera).target = player.transform;
 
-        BuildHud(data, hud, player, loading);
+        BuildHud(data, hud, loading);
         BuildStartMenu(data, startMenu);
 
         // Prize room
@@ -194,7 +194,7 @@ public static class MainScene
         return cat;
     }
 
-    static void BuildHud(DataManager data, GameObject hud, GameObject player, GameObject loading)
+    static void BuildHud(DataManager data, GameObject hud, GameObject loading)
     {
         HUDScript h = C<HUDScript>(hud);
         data._HUDScript = h;
