@@ -227,7 +227,7 @@ public static class MainScene
         GameObject untilReward = Child(lost, "Until Reward", typeof(AnimScript), typeof(Animator));
         Label(untilReward, "Text");
         // One banner per type, in the enum's order; "Until Reward" is UntilReward's.
-        data._banners.banners = Enum.GetNames(typeof(BannerManager.Type)).Select(b => b == "UntilReward" ? untilReward : Child(lost, b)).ToArray();
+        data._banners.banners = Enum.GetNames(typeof(BannerManager.Type)).Select(b => b == "UntilReward" ? untilReward : Inactive(Child(lost, b))).ToArray();
 
         // Options menu: one button per option
         GameObject options = Child(lost, "OptionsMenu");
