@@ -71,9 +71,7 @@ public class MenuTests : SceneTest
         SaveGameSystem.setNoAds(true);
 
         DataManager.FRENCH_PREMIUM_BUILD = false;
-        HudScript.RestartGame();
-        Host.Run(1.1f);
-        Host.Frame();
+        Restart();
         Assert.False(HeyzapAdsManager.instance.adsEnabled);
         Assert.True(Menu.promoBut.activeSelf && Menu.crossPromoAd.activeSelf);
         Assert.False(Menu.rateUsButton.activeSelf);
