@@ -109,7 +109,7 @@ public class BannerManager : MonoBehaviour {
             remainingCharacters.Remove(0);
 
             // Sacamos un personaje de los que ya en renta tenemos y lo mostramos en el banner de compra
-            char_buyBanner = remainingCharacters[Random.Range(0, remainingCharacters.Count - 1)];
+            char_buyBanner = remainingCharacters[Random.Range(0, remainingCharacters.Count)];
 
             // Sacamos las skins de temporada
             for(int i = 24; i < 32; ++i) {
@@ -143,7 +143,7 @@ public class BannerManager : MonoBehaviour {
                         char_rentBanner[i] = char_rentBanner[i - 1];
                 }
                 else {
-                    int rentChar = remainingCharacters[Random.Range(0, remainingCharacters.Count - 1)];
+                    int rentChar = remainingCharacters[Random.Range(0, remainingCharacters.Count)];
                     char_rentBanner[i] = rentChar;
                     // Removed after picking so the three rent slots differ while enough characters
                     // remain.
@@ -265,6 +265,9 @@ public class BannerManager : MonoBehaviour {
         if(SaveGameSystem.getCoins() >= 88) {
             bannersToShow.Add(Type.UntilReward);
         }
+
+        // Un banner puede estar dos veces: se deja una sola copia para que cada Remove lo quite del todo
+        orderBanners();
 
         if(Application.internetReachability == NetworkReachability.NotReachable) {
             bannersToShow.Remove(Type.VideoReward);

@@ -446,6 +446,7 @@ public class CatSelection : MonoBehaviour {
 			if(unlockedCats.Contains(catBtnNumber)) {
 				block.normalColor = Color.white;
 				block.highlightedColor = Color.white;
+				catBtn.gameObject.GetComponent<Image>().material = null;
 			} else {
 				block.normalColor = new Color(0.2f, 0.2f, 0.2f);
 				block.highlightedColor = Color.grey;
@@ -561,8 +562,9 @@ public class CatSelection : MonoBehaviour {
 			charBought = CharacterPurchased (pvi.ItemId);
 			print (charBought + " charBought value---------------------------------------------------------------");
 			print("Temp vars: " + DataManager.instance.aboutToBuyUsingBanner + ", " + DataManager.instance.aboutToBuyUsingBannerBonus);
-			DataManager.instance.BuyCharacter (charBought, DataManager.instance.aboutToBuyUsingBanner ? DataManager.instance.aboutToBuyUsingBannerBonus : buyBonus);
-            AnalyticsSystem.PurchasedCharacter (CatSelectionData.getCatData(charBought).name, buyBonus.ToString());
+			int bonus = DataManager.instance.aboutToBuyUsingBanner ? DataManager.instance.aboutToBuyUsingBannerBonus : buyBonus;
+			DataManager.instance.BuyCharacter (charBought, bonus);
+            AnalyticsSystem.PurchasedCharacter (CatSelectionData.getCatData(charBought).name, bonus.ToString());
 		}
 
 		DataManager.instance._HUDScript.loadingPurchaseScreen.SetActive(false);

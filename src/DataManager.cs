@@ -195,7 +195,7 @@ public class DataManager : MonoBehaviour
 
 
         print("NO ADS: " + SaveGameSystem.getNoAds());
-        print("ADS ENABLED: " + HeyzapAdsManager.instance.adsEnabled);
+        print("ADS ENABLED: " + (HeyzapAdsManager.instance != null && HeyzapAdsManager.instance.adsEnabled));
 
         Invoke("tryRestorePurchases", 1);
     }
@@ -340,7 +340,7 @@ public class DataManager : MonoBehaviour
             }
             else if (!gameEnd())
             {
-                surprizeBox = availableCharacters[UnityEngine.Random.Range(0, availableCharacters.Length - 1)];
+                surprizeBox = availableCharacters[UnityEngine.Random.Range(0, availableCharacters.Length)];
             }
         }
         else
@@ -385,7 +385,7 @@ public class DataManager : MonoBehaviour
     //Este método nos da el numero random entre los que ocupamos para llamar al void
     int SurpriseBox()
     {
-        int result = UnityEngine.Random.Range(1, rareChance + epicChance + legendaryChance);
+        int result = UnityEngine.Random.Range(1, rareChance + epicChance + legendaryChance + 1);
 
         int index = 0;
 
@@ -393,16 +393,16 @@ public class DataManager : MonoBehaviour
 
         if (result <= legendaryChance && legendChars.Count != 0 && legendChars != null || SaveGameSystem.getDailysConsumed() == 1 || (PlayerPrefs.GetInt("NotLegendaryCat") == 5 && PlayerPrefs.GetInt("NotLegendaryCat") != 0  && legendChars.Count != 0 && legendChars != null))
         {
-            index = legendChars[UnityEngine.Random.Range(0, legendChars.Count - 1)];
+            index = legendChars[UnityEngine.Random.Range(0, legendChars.Count)];
             print("TOCO LEGENDARIO");
         }
         else if (result <= legendaryChance + epicChance && epicChars.Count != 0)
         {
-            index = epicChars[UnityEngine.Random.Range(0, epicChars.Count - 1)];
+            index = epicChars[UnityEngine.Random.Range(0, epicChars.Count)];
         }
         else if (result > legendaryChance + epicChance && rareChars.Count != 0)
         {
-            index = rareChars[UnityEngine.Random.Range(0, rareChars.Count - 1)];
+            index = rareChars[UnityEngine.Random.Range(0, rareChars.Count)];
         }
         else if (!gameEnd())
         {
@@ -573,7 +573,7 @@ public class DataManager : MonoBehaviour
     {
 
         SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder()
-            .WithUpdatedPlayedTime(System.TimeSpan.FromMinutes(game.TotalTimePlayed.Minutes + 1))
+            .WithUpdatedPlayedTime(System.TimeSpan.FromMinutes(game.TotalTimePlayed.TotalMinutes + 1))
             .WithUpdatedDescription("Saved at: " + DateTime.Now);
         SavedGameMetadataUpdate updatedMetadata = builder.Build();
         ISavedGameClient savedGameClient = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;

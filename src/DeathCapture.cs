@@ -57,6 +57,7 @@ public class DeathCapture : MonoBehaviour
 		// ReadPixels copies from RenderTexture.active, so each camera's target texture must exist
 		// and be made active first.
 		RenderTexture.active = savedRenderTexture;
+		Destroy(captureTexture);
 		captureTexture = new Texture2D (savedRenderTexture.width, savedRenderTexture.height, TextureFormat.RGB24, false);
 		captureTexture.ReadPixels (new Rect (0, 0, savedRenderTexture.width, savedRenderTexture.height), 
 		                    0, 0, false);
@@ -66,6 +67,7 @@ public class DeathCapture : MonoBehaviour
 
         savedRenderTexture = scoreCamera.GetComponent<Camera>().targetTexture;
         RenderTexture.active = savedRenderTexture;
+        Destroy(scoreTexture);
         scoreTexture = new Texture2D(savedRenderTexture.width, savedRenderTexture.height, TextureFormat.RGB24, false);
         scoreTexture.ReadPixels(new Rect(0, 0, savedRenderTexture.width, savedRenderTexture.height),
                             0, 0, false);

@@ -25,14 +25,12 @@ public class DevicePositionOffset : MonoBehaviour
 
     void changePosY(bool noads)
     {
-        noads = true;
         // Y is 90 or 190 plus extraHeight, e.g. 100 or 200 for extraHeight 10; X is kept.
         GetComponent<RectTransform>().anchoredPosition = new Vector2(GetComponent<RectTransform>().anchoredPosition.x, (noads ? 90 : 190) + extraHeight);
     }
 
     void changeBottom(bool noads)
     {
-        noads = true;
         // Y is -90 or 0 plus extraHeight; X is kept.
         GetComponent<RectTransform>().anchoredPosition = new Vector2(GetComponent<RectTransform>().anchoredPosition.x, (noads ? -90 : 0 ) + extraHeight);
     }

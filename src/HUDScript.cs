@@ -161,8 +161,8 @@ public class HUDScript : MonoBehaviour
         }
 
         // Skipped while highscore is 0, so a first run never shows the record banner; the event is
-        // posted every frame the score stays ahead.
-        if (aux > highscore && highscore != 0)
+        // posted once, when the record banner first shows.
+        if (aux > highscore && highscore != 0 && !newHighScoreText.gameObject.activeSelf)
         {
             newHighScoreText.gameObject.SetActive(true);
             EventManager.Instance.PostEvent("highscore");

@@ -72,6 +72,16 @@ public class Module : MonoBehaviour {
         return extremeCorner;
     }
 
+    // Devuelve al pool las monedas del modulo, como hace despawn
+    public void releaseCoins()
+    {
+        foreach (GameObject go in coinsUsed)
+        {
+            go.SetActive(false);
+        }
+        coinsUsed.Clear();
+    }
+
     public void reset()
     {
         extremeCorner = Vector3.zero;

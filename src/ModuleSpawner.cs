@@ -161,10 +161,14 @@ public class ModuleSpawner : MonoBehaviour {
         foreach (List<List<GameObject>> difficulty in pooledModules) {
             foreach (List<GameObject> gos in difficulty) {
                 foreach (GameObject go in gos) {
+                    go.GetComponent<Module>().CancelInvoke();
+                    go.GetComponent<Module>().releaseCoins();
                     go.SetActive(false);
                 }
             }
         }
+        CancelInvoke();
+        nextModules.Clear();
 
         startLevel();
     }

@@ -34,6 +34,9 @@ public class ReviveScript : MonoBehaviour
 
         endTime = Time.time + 10;
         timer.text = "10";
+        reviveAvailable = true;
+        coinReviveGO.SetActive(true);
+        videoReviveGO.SetActive(true);
         if (SaveGameSystem.getCoins() < CoinsToRevive())
         {
             coinReviveGO.SetActive(false);

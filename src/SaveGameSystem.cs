@@ -147,7 +147,9 @@ public class SaveGameSystem : MonoBehaviour
             return;
         }
         File.WriteAllBytes(GetSavePath(), data);
-        savedData = LoadGame();
+        // Unos datos que no se pueden leer no reemplazan la partida local: se vuelve a guardar
+        savedData = LoadGame() ?? savedData;
+        SaveGame();
     }
 
     public static string getUnlockedCatsRaw()

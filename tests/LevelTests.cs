@@ -51,9 +51,14 @@ public class LevelTests : SceneTest
         Assert.Equal(Enumerable.Range(1, 29), spawner.nextModules.Select(m => int.Parse(m.name.Split('_', ' ')[1])));
 
         spawner.testModules = false;
+        Host.Send(spawner.nextModules[0].transform.Find("Trigger").gameObject, "OnTriggerEnter", PlayerCollider);
         spawner.reset();
-        Module[] active = spawner.nextModules.Where(m => m.gameObject.activeSelf).Distinct().ToArray();
-        Assert.Equal(Enumerable.Range(1, 7).Select(i => -10f * i), active.Select(m => m.getStartPosition().x).OrderDescending());
+        // The despawn queued before the reset does not run, and the coins of the modules left behind are freed.
+        PlayerScript.gamePaused = false;
+        Data.playerScript.transform.position = Data.mainCamera.transform.position = new Vector3(-500, 0, 0);
+        Host.Run(1.5f);
+        Assert.Equal(Enumerable.Range(1, 7).Select(i => -10f * i), spawner.nextModules.Where(m => m.gameObject.activeSelf).Select(m => m.getStartPosition().x));
+        Assert.Equal(21, GameObject.FindGameObjectsWithTag("Coin").Length);
     }
 
     [Fact]
@@ -206,7 +211,12 @@ public class LevelTests : SceneTest
         Assert.Equal("Background", player.Find("Trail").GetComponent<TrailRenderer>().sortingLayerName);
         Assert.Equal(0.5f, Shader.GetGlobalFloat("_UNOShaderLightmapOpacity"));
         Assert.Equal(32, GameObject.Find("StartMenu").transform.Find("Buttons").GetComponent<RectTransform>().anchoredPosition.y);
-        Assert.Equal(90, Find("HUD/CheckpointHolder").GetComponent<RectTransform>().anchoredPosition.y);
+        GameObject holder = Find("HUD/CheckpointHolder");
+        Assert.Equal(190, holder.GetComponent<RectTransform>().anchoredPosition.y);
+        holder.GetComponent<DevicePositionOffset>().offsetCase = OffsetCase.Bottom;
+        holder.SetActive(false);
+        holder.SetActive(true);
+        Assert.Equal(0, holder.GetComponent<RectTransform>().anchoredPosition.y);
 
         GameObject background = GameObject.Find("CatsDontSwimBackground");
         Assert.Contains(background.GetComponent<SpriteRenderer>().color, background.GetComponent<BackGroundScript>().color);

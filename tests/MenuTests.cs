@@ -75,6 +75,12 @@ public class MenuTests : SceneTest
         Assert.False(HeyzapAdsManager.instance.adsEnabled);
         Assert.True(Menu.promoBut.activeSelf && Menu.crossPromoAd.activeSelf);
         Assert.False(Menu.rateUsButton.activeSelf);
+
+        // Without the ads manager the start still restores purchases, which colours the locked cats.
+        Application.LoadLevel("main");
+        HeyzapAdsManager.instance = null;
+        Host.Run(1.1f);
+        Assert.Equal(new Color(0.2f, 0.2f, 0.2f), CatSelectionData.getCatData(6).GetComponent<UnityEngine.UI.Button>().colors.normalColor);
     }
 
     [Fact]
@@ -136,7 +142,7 @@ public class MenuTests : SceneTest
         PlayerPrefs.SetInt("lastCat", -1);
         Data.surprizeBox = 5;
         Data.GetRandomGift();
-        Assert.Equal(7, Data.surprizeBox);
+        Assert.Equal(CatSelectionData.CatCategory.CATEGORY_LEGEND, CatSelectionData.getCatData(Data.surprizeBox).category);
         PlayerPrefs.SetInt("NotLegendaryCat", 6);
         Data.GetRandomGift();
         Assert.Equal(0, PlayerPrefs.GetInt("NotLegendaryCat"));
@@ -145,6 +151,8 @@ public class MenuTests : SceneTest
         Data.VideoReward(true);
         Assert.Equal(coins + 20, SaveGameSystem.getCoins());
         Assert.All(Enumerable.Range(0, 20), i => Assert.Contains(Data.getRandomCharacter(), new[] { 0, 1 }));
+        // Any giftable cat may come out, the last one too.
+        Assert.Contains(8, Enumerable.Range(0, 20).Select(i => Data.CheckCharacters(new[] { 7, 8 })));
     }
 
     static void Restart()

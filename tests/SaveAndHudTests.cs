@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using System.Text;
+using Fabric;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -33,6 +35,10 @@ public class SaveAndHudTests : SceneTest
         Assert.Equal(7, SaveGameSystem.getCoins());
         SaveGameSystem.SetSaveBinary(binary);
         Assert.Equal(120, SaveGameSystem.getCoins());
+        // Cloud bytes that can't be read keep the local save.
+        SaveGameSystem.SetSaveBinary(new byte[] { 1, 2, 3 });
+        Assert.Equal(120, SaveGameSystem.getCoins());
+        Assert.Equal(120, SaveGameSystem.LoadGame().plata);
         Assert.True(SaveGameSystem.DeleteSaveGame());
         Assert.False(File.Exists(file));
     }
@@ -86,7 +92,10 @@ public class SaveAndHudTests : SceneTest
 
         PlayerScript.posScore = 13;
         Host.Frame();
+        Host.Frame();
         Assert.True(HudScript.newHighScoreText.gameObject.activeSelf);
+        // Once at game over, once when the run beats the record.
+        Assert.Equal(2, EventManager.Instance.posted.Count(e => e == "highscore"));
     }
 
     [Fact]
@@ -146,6 +155,11 @@ public class SaveAndHudTests : SceneTest
         Host.Frame();
         Assert.False(PlayerScript.gamePaused || HudScript.paw.activeSelf);
         Assert.Equal(new Vector3(-11, 0, 0), Data.playerScript.transform.position);
+
+        // A second crash counts down again, and the offer runs out.
+        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", ModuleSpawner.instance.nextModules[0].transform.Find("Stone").GetComponent<Collider>());
+        Host.Run(11);
+        Assert.True(Data.lostScreen.activeSelf);
     }
 
     [Fact]
@@ -169,7 +183,9 @@ public class SaveAndHudTests : SceneTest
         Assert.True(Data.lostScreen.activeSelf);
 
         Data.lostScreen.SetActive(false);
+        SaveGameSystem.setCoins(25);
         Data._reviveHud.SetActive(true);
+        Assert.True(revive.coinReviveGO.activeSelf);
         revive.VideoRevive();
         Host.Frame();
         Assert.True(Data.lostScreen.activeSelf);
