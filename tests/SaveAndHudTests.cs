@@ -138,7 +138,8 @@ public class SaveAndHudTests : SceneTest
         Load();
         SaveGameSystem.setCoins(30);
         Play();
-        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", ModuleSpawner.instance.nextModules[0].transform.Find("Stone").GetComponent<Collider>());
+        Collider stone = ModuleSpawner.instance.nextModules[0].transform.Find("Stone").GetComponent<Collider>();
+        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", stone);
         ReviveScript revive = Data._reviveHud.GetComponent<ReviveScript>();
         Host.Frame();
         Assert.True(revive.coinReviveGO.activeSelf);
@@ -157,7 +158,7 @@ public class SaveAndHudTests : SceneTest
         Assert.Equal(new Vector3(-11, 0, 0), Data.playerScript.transform.position);
 
         // A second crash counts down again, and the offer runs out.
-        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", ModuleSpawner.instance.nextModules[0].transform.Find("Stone").GetComponent<Collider>());
+        Host.Send(Data.playerScript.gameObject, "OnTriggerEnter", stone);
         Host.Run(11);
         Assert.True(Data.lostScreen.activeSelf);
     }
