@@ -7,7 +7,7 @@ public class BackGroundScript : MonoBehaviour
 
     [Tooltip("Elige uno de los colores al azar de la lista y hace que el fondo tenga dicho color")]
     public Color[] color;
-    private Color color1;
+    private Color backgroundColor;
 
     private float tim;
 
@@ -23,12 +23,12 @@ public class BackGroundScript : MonoBehaviour
             colorChange(catData.skinColor);
         else
         {
-            color1 = color[Random.Range(0, color.Length)];
+            backgroundColor = color[Random.Range(0, color.Length)];
             // Only the random-colour branch turns to face the camera.
             _tran.LookAt(Camera.main.transform.position, Vector3.up);
         }
 
-        spriter.color = color1;
+        spriter.color = backgroundColor;
         // The stored mute int, default 1, becomes the mixer volume directly: 1 is full and 0 is
         // silent.
         GameObject.Find("Audio").transform.Find("Mixer").GetComponent<Fabric.GroupComponent>().Volume = PlayerPrefs.GetInt("mute", 1);
@@ -36,9 +36,9 @@ public class BackGroundScript : MonoBehaviour
     }
 
     // Method to apply color to background
-    public void colorChange(Color colorr)
+    public void colorChange(Color newColor)
     {
-        color1 = colorr;
+        backgroundColor = newColor;
     }
         
 

@@ -348,9 +348,9 @@ public class BannerManager : MonoBehaviour {
     void orderBanners(){
         List<Type> orderedBanners = new List<Type>(bannersToShow.Count);
 
-        foreach(Type em in System.Enum.GetValues(typeof(Type))) {
-            if(bannersToShow.Contains(em))
-                orderedBanners.Add(em);
+        foreach(Type bannerType in System.Enum.GetValues(typeof(Type))) {
+            if(bannersToShow.Contains(bannerType))
+                orderedBanners.Add(bannerType);
         }
 
         bannersToShow = orderedBanners;

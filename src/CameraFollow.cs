@@ -15,9 +15,9 @@ public class CameraFollow : MonoBehaviour
 
     private void LateUpdate()
     {
-        Vector3 explode = target.position - transform.position;
+        Vector3 toTarget = target.position - transform.position;
         // This simplifies to target minus the starting offset plus currentLogoOffset.
-        Vector3 pos = transform.position + explode - offset + currentLogoOffset;
+        Vector3 pos = transform.position + toTarget - offset + currentLogoOffset;
         // The first frame snaps into place. Later frames ease in by smoothDeltaTime*8, about 0.13
         // of the gap at 60 fps.
         if (init)

@@ -33,12 +33,12 @@ public class CoinPooling : MonoBehaviour
 
     public GameObject getCoin()
     {
-        foreach (GameObject coo in coinPool)
+        foreach (GameObject coin in coinPool)
         {
             // A coin is free only while inactive; callers must activate the returned coin.
-            if (!coo.activeInHierarchy)
+            if (!coin.activeInHierarchy)
             {
-                return coo;
+                return coin;
             }
         }
 

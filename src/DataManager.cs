@@ -350,7 +350,7 @@ public class DataManager : MonoBehaviour
 
 
         //ACA ARMAMOS EL PACK LEGENDARIO
-        LegendayPack(totalChar);
+        LegendaryPack(totalChar);
 
         return surprizeBox;
     }
@@ -437,7 +437,7 @@ public class DataManager : MonoBehaviour
 
         print("You received: " + CatSelectionData.getCatData(surprizeBox).name);
         //Para identificar rapidamente los personajes, aqui podemos calsificarlos como legendarios, raros o epicos
-        var catdata1 = CatSelectionData.getCatData(surprizeBox);
+        var catData = CatSelectionData.getCatData(surprizeBox);
 
 
         if (SaveGameSystem.hasCat(surprizeBox))
@@ -453,8 +453,8 @@ public class DataManager : MonoBehaviour
 
         characterValue = surprizeBox;
 
-        _prizeCameraHUD._PrizeName.text = catdata1.name;
-        _prizeCameraHUD._PrizeCategory.text = catdata1.getCategory();
+        _prizeCameraHUD._PrizeName.text = catData.name;
+        _prizeCameraHUD._PrizeCategory.text = catData.getCategory();
 
         if (PlayerPrefs.GetInt("NotLegendaryCat") != 6)
         {
@@ -638,7 +638,7 @@ public class DataManager : MonoBehaviour
         ReadSavedGame("file_total_hits", readCallback);
     }
 
-    void LegendayPack(int[] allChars)
+    void LegendaryPack(int[] allChars)
     {
         int i = 0;
         foreach (var cat in allChars)

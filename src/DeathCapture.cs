@@ -97,7 +97,7 @@ public class DeathCapture : MonoBehaviour
         Color[] combinedColors = new Color[borderColors.Length];
 
         // Counters for screenshot and score box
-        int counterOfTheRoman = 0, counterOfTheArchitect = 0;
+        int capturePixel = 0, scorePixel = 0;
 
         // Iterate through the combined aray and the border array
         for (int i = 0; i < combinedColors.Length; i++)
@@ -113,16 +113,16 @@ public class DeathCapture : MonoBehaviour
                 {
                     // Rows 225–574 and columns 25–374 take the screenshot, 350×350 = 122,500
                     // pixels in order. A capture wider than 350 wraps across rows.
-                    combinedColors[i] = captureColors[counterOfTheRoman];
-                    counterOfTheRoman++;
+                    combinedColors[i] = captureColors[capturePixel];
+                    capturePixel++;
                 }
                 // Here we oaint the personal score box in the bottom
                 else if (i >= width * 503 && columnNumber >= 398 && columnNumber < 578)
                 {
                     // Rows 503–574 and columns 398–577 take the score, 72×180 = 12,960 pixels in
                     // order.
-                    combinedColors[i] = scoreColors[counterOfTheArchitect];
-                    counterOfTheArchitect++;
+                    combinedColors[i] = scoreColors[scorePixel];
+                    scorePixel++;
                 }
                 else
                 {

@@ -154,15 +154,15 @@ public class HUDScript : MonoBehaviour
 
     void Update()
     {
-        int aux = PlayerScript.posScore;
+        int score = PlayerScript.posScore;
         if (!PlayerScript.gamePaused)
         {
-            scoreText.text = string.Empty + aux;
+            scoreText.text = string.Empty + score;
         }
 
         // Skipped while highscore is 0, so a first run never shows the record banner; the event is
         // posted once, when the record banner first shows.
-        if (aux > highscore && highscore != 0 && !newHighScoreText.gameObject.activeSelf)
+        if (score > highscore && highscore != 0 && !newHighScoreText.gameObject.activeSelf)
         {
             newHighScoreText.gameObject.SetActive(true);
             EventManager.Instance.PostEvent("highscore");

@@ -15,8 +15,8 @@ public class LongStartScript : MonoBehaviour
     [Range(0, 10)]
     public float speed = 3;
 
-    Vector3 tren;
-    Vector3 tras;
+    Vector3 betaStart;
+    Vector3 alfaStart;
 
     bool playAnim;
 
@@ -24,8 +24,8 @@ public class LongStartScript : MonoBehaviour
     void Start()
     {
         // Positions are captured once, but the reset test below reads beta's live x.
-        tras = alfa.transform.position;
-        tren = beta.transform.position;
+        alfaStart = alfa.transform.position;
+        betaStart = beta.transform.position;
         playAnim = true;
     }
 
@@ -41,13 +41,13 @@ public class LongStartScript : MonoBehaviour
 
         if (playAnim)
         {
-            alfa.transform.position = Vector3.MoveTowards(alfa.transform.position, tren, step);
+            alfa.transform.position = Vector3.MoveTowards(alfa.transform.position, betaStart, step);
         }
         // The reset fires whenever alfa is at or left of beta. If beta starts right of alfa, alfa
         // resets every frame.
         if (alfa.transform.position.x <= beta.transform.position.x)
         {
-            alfa.transform.position = tras;
+            alfa.transform.position = alfaStart;
         }
     }
 

@@ -179,7 +179,7 @@ public class ModuleSpawner : MonoBehaviour {
 
         if (testModules) {
             insertModule(getModule(), true);
-            for (int poloolake = 0; poloolake < 28; poloolake++) { 
+            for (int i = 0; i < 28; i++) { 
                 insertModule(getModule());
             }
         } else {

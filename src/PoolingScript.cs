@@ -13,7 +13,7 @@ public class PoolingScript : MonoBehaviour
     public static int moduleTransition;
     [Tooltip("Cada X cantidad de modulos generados mover la bolsa una posicion hacia adelante")][Range(1, 40)]
     public int changeEveryXModule = 5;
-    public static int arrLenght;
+    public static int arrLength;
     public static int platformChange;
     public static int poolPos;
     public static int positionTrans;
@@ -42,7 +42,7 @@ public class PoolingScript : MonoBehaviour
         // Stored as a zero-based index, e.g. bolsaDePooling 5 gives poolingBag 4.
         poolingBag = bolsaDePooling - 1;
         moduleTransition = changeEveryXModule;
-        arrLenght = riversPrefab.Length;
+        arrLength = riversPrefab.Length;
         prefabStop = prefabPause;
         positionTrans = poolPositionTransition;
         // Recreated each Start, so a reload replaces the static lists rather than appending.

@@ -123,7 +123,7 @@ public class ReviveScript : MonoBehaviour
 
     private void showRewardedVideo()
     {
-        HZIncentivizedAd.AdDisplayListener listener21 = delegate (string adState, string adTag)
+        HZIncentivizedAd.AdDisplayListener listener = delegate (string adState, string adTag)
         {
             if (adState.Equals("incentivized_result_complete"))
             {
@@ -136,7 +136,7 @@ public class ReviveScript : MonoBehaviour
                 FailedToRevive();
             }
         };
-        HeyzapAdsManager.instance.showRewardedVideo(listener21);
+        HeyzapAdsManager.instance.showRewardedVideo(listener);
 
 
     }

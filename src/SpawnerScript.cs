@@ -34,7 +34,7 @@ public class SpawnerScript : MonoBehaviour {
             {
                 for (int i = 0; i < PoolingScript.rivers.Count; i++)
                 {
-                    int[] arrayB = { UnityEngine.Random.Range(0, PoolingScript.poolingBag), UnityEngine.Random.Range(PoolingScript.arrLenght, PoolingScript.arrLenght + PoolingScript.poolingBag) };
+                    int[] arrayB = { UnityEngine.Random.Range(0, PoolingScript.poolingBag), UnityEngine.Random.Range(PoolingScript.arrLength, PoolingScript.arrLength + PoolingScript.poolingBag) };
                     
                     int randomNumber = UnityEngine.Random.Range(0, PoolingScript.poolingBag);
                     randomNumber += PoolingScript.poolPos;
@@ -42,8 +42,8 @@ public class SpawnerScript : MonoBehaviour {
 
                     if (randomNumber > PoolingScript.rivers.Count - 1)
                     {
-                        randomNumber -= PoolingScript.arrLenght * 2;
-                        randomNumber = PoolingScript.arrLenght - PoolingScript.poolingBag - 1 + UnityEngine.Random.Range(0, PoolingScript.poolingBag)  ;
+                        randomNumber -= PoolingScript.arrLength * 2;
+                        randomNumber = PoolingScript.arrLength - PoolingScript.poolingBag - 1 + UnityEngine.Random.Range(0, PoolingScript.poolingBag)  ;
                         
                     }
                     if (!PoolingScript.rivers[randomNumber].activeInHierarchy && transform.parent.name != PoolingScript.rivers[randomNumber].name)

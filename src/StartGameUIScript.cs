@@ -138,7 +138,7 @@ public class StartGameUIScript : MonoBehaviour {
     void ArrayOfCharacter()
     {
         GameObject[] itemSelection = GameObject.FindGameObjectsWithTag("ShopItem");
-        int[] charPrices = new int[itemSelection.Length];
+        int[] charIds = new int[itemSelection.Length];
         string[] charCategory = new string[itemSelection.Length];
 
         for (int i = 0; i < itemSelection.Length; i++)
@@ -146,10 +146,10 @@ public class StartGameUIScript : MonoBehaviour {
             string s = itemSelection[i].name;
             string sub = s.Substring(s.Length - 2);
             int skinNumber = int.Parse(sub);
-            charPrices[i] = skinNumber;
+            charIds[i] = skinNumber;
             charCategory[i] = itemSelection[i].GetComponent<CatSelectionData>().getCategory();
         }
-        DataManager.instance.CheckCharacters(charPrices, charCategory);
+        DataManager.instance.CheckCharacters(charIds, charCategory);
         catSelection.SetActive(false);
     }
 
