@@ -53,7 +53,7 @@ public class DeathCapture : MonoBehaviour
         captureCamera.backgroundColor = GameObject.Find("CatsDontSwimBackground").GetComponent<SpriteRenderer>().color;
 		captureCamera.Render();
 		
-		RenderTexture savedRenderTexture = GetComponent<Camera>().targetTexture;
+		RenderTexture savedRenderTexture = captureCamera.targetTexture;
 		// ReadPixels copies from RenderTexture.active, so each camera's target texture must exist
 		// and be made active first.
 		RenderTexture.active = savedRenderTexture;
@@ -65,7 +65,7 @@ public class DeathCapture : MonoBehaviour
 		captureCamera.enabled = false;
         scoreCamera.Render();
 
-        savedRenderTexture = scoreCamera.GetComponent<Camera>().targetTexture;
+        savedRenderTexture = scoreCamera.targetTexture;
         RenderTexture.active = savedRenderTexture;
         Destroy(scoreTexture);
         scoreTexture = new Texture2D(savedRenderTexture.width, savedRenderTexture.height, TextureFormat.RGB24, false);

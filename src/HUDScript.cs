@@ -133,7 +133,7 @@ public class HUDScript : MonoBehaviour
 
     void RestartGameAfterFade()
     {
-        Destroy(GameObject.Find("Audio").gameObject);
+        Destroy(GameObject.Find("Audio"));
         Application.LoadLevel("main");
     }
 

@@ -38,7 +38,7 @@ public class ModuleSpawner : MonoBehaviour {
             for(int j = 0; j < difficulties[i].modules.Length; j++) {
                 List<GameObject> list = new List<GameObject>(COUNT_PER_ITEM);
                 for(int k = 0; k < COUNT_PER_ITEM; k++) {
-                    GameObject currentModule = Instantiate(difficulties[i].modules[j]) as GameObject;
+                    GameObject currentModule = Instantiate(difficulties[i].modules[j]);
                     currentModule.name = difficulties[i].modules[j].name;
 
                     currentModule.SetActive(false);

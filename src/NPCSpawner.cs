@@ -35,9 +35,9 @@ public class NPCSpawner : MonoBehaviour {
             DeathScript dscript = child.GetComponent<DeathScript>();
             if(dscript != null)
             {
-                if (!dscript.isWaterFall && child.GetComponent<DeathScript>().transform.localScale.x >= child.GetComponent<DeathScript>().transform.localScale.z)
+                if (!dscript.isWaterFall && child.localScale.x >= child.localScale.z)
                 {
-                    candidates.Add(child.GetComponent<DeathScript>());
+                    candidates.Add(dscript);
                 }
             }
 
@@ -52,7 +52,7 @@ public class NPCSpawner : MonoBehaviour {
         GameObject go = getNPC();
 
         go.transform.position = new Vector3(target.position.x, target.position.y + 0.1f, target.position.z);
-        go.transform.localRotation = Quaternion.Euler(Vector3.zero);
+        go.transform.localRotation = Quaternion.identity;
         
         Vector3 pos = go.transform.position;
         int layerMask = 1 << LayerMask.NameToLayer("Default");

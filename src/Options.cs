@@ -17,13 +17,11 @@ public class ClickedOpt : MonoBehaviour
         // off sprite.
         if (OptionsType == Options.Mute && PlayerPrefs.GetInt("mute", 1) == 0)
         {
-            imagenDelBoton.GetComponent<Image>();
             audioOn = false;
             imagenDelBoton.sprite = onOff[1];
         }
         else if (OptionsType == Options.Notifications && PushNotificationSystem.NotificationsActive("setNotif"))
         {
-            imagenDelBoton.GetComponent<Image>();
             audioOn = false;
             imagenDelBoton.sprite = onOff[0];
         }

@@ -24,7 +24,7 @@ public class PddTapTranslate : MonoBehaviour
         }
         tapMessage = output.ToString();
 
-        foreach (Transform child in gameObject.transform)
+        foreach (Transform child in transform)
         {
             Text tempText = child.GetComponent<Text>();
             if (tempText != null)

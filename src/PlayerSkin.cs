@@ -30,14 +30,14 @@ public class PlayerSkin : MonoBehaviour
         if (transform.parent.name == "Player" && CatSelectionData.getCatData(skinID).name == "RANDOM")
         {
             int newSkinID = DataManager.instance.getRandomCharacter();
-            skin = Instantiate(CatSelectionData.getCatData(newSkinID).characterPrefab) as GameObject;
+            skin = Instantiate(CatSelectionData.getCatData(newSkinID).characterPrefab);
             DataManager.charSkin = CatSelectionData.getCatData(newSkinID).skinName;
             // Replaced so the sorting branch and currentSkin use the chosen character.
             skinID = newSkinID;
         }
         else
         {
-            skin = Instantiate(CatSelectionData.getCatData(skinID).characterPrefab) as GameObject;
+            skin = Instantiate(CatSelectionData.getCatData(skinID).characterPrefab);
         }
         // Skin 22 keeps plain SpriteRenderers shifted 13 sorting orders up instead of Spriter
         // Z-ordering.

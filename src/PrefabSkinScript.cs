@@ -26,7 +26,7 @@ public class PrefabSkinScript : MonoBehaviour {
 
             GameObject go = Instantiate(Resources.Load("Skin/" + currentChar + "/Modules/" + prefabName + currentChar, typeof(GameObject)), mesh.transform.position, Quaternion.identity) as GameObject;
 
-            go.transform.parent = gameObject.transform;
+            go.transform.parent = transform;
             mesh.SetActive(false);
         } catch {
             print("This character's skin wasn't found");

@@ -56,7 +56,7 @@ public class PromoPopups : MonoBehaviour{
     }
     
 	public void showLegendaryPromo(){
-		clickBlocker.gameObject.SetActive(true);
+		clickBlocker.SetActive(true);
 		legendaryPromo.gameObject.SetActive(true);
 		coinsPromo.gameObject.SetActive(false);
 		// The root is activated last, so its OnEnable sees the children already switched.
@@ -70,7 +70,7 @@ public class PromoPopups : MonoBehaviour{
             return;
         }
 
-		clickBlocker.gameObject.SetActive(true);
+		clickBlocker.SetActive(true);
 		legendaryPromo.gameObject.SetActive(false);
 		coinsPromo.gameObject.SetActive(true);
 		gameObject.SetActive(true);
