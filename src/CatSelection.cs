@@ -521,11 +521,7 @@ public class CatSelection : MonoBehaviour {
         {
             return 29;
         }
-        int a2;
-        string r = purch.Substring(purch.Length - 2);
-
-        a2 = System.Convert.ToInt32(r);
-        return a2;
+        return System.Convert.ToInt32(purch.Substring(purch.Length - 2));
 	}
 
 	//Purchase Completed or Restore Purchase transactions
@@ -592,8 +588,7 @@ public class CatSelection : MonoBehaviour {
 		int[] catIndex = new int[array.Length];
 		string[] categories = new string [array.Length];
 		for (int i = 0; i < array.Length; i++) {
-			int temp_indexCat = int.Parse(array[i].name.Substring(array[i].name.Length - 2));
-			catIndex[i] = temp_indexCat;
+			catIndex[i] = int.Parse(array[i].name.Substring(array[i].name.Length - 2));
 
 			categories[i] = array[i].GetComponent<CatSelectionData>().getCategory();
 		}

@@ -60,9 +60,7 @@ public class CatSelectionData : MonoBehaviour
         // InvalidCastException here.
         Soomla.Store.MarketItem mi = ((Soomla.Store.PurchaseWithMarket)pvi.PurchaseType).MarketItem;
         print(pvi.GetBalance() + " balance");
-        string priceString = mi.MarketPriceAndCurrency;
-        
-        return priceString;
+        return mi.MarketPriceAndCurrency;
 	}
 
     /// <summary>
@@ -227,9 +225,7 @@ public class CatSelectionData : MonoBehaviour
         Soomla.Store.PurchasableVirtualItem pvi = Soomla.Store.StoreInfo.GetPurchasableItemWithProductId(itemID);
         Soomla.Store.MarketItem mi = ((Soomla.Store.PurchaseWithMarket)pvi.PurchaseType).MarketItem;
         print(pvi.GetBalance() + " balance");
-        string priceString = mi.MarketPriceAndCurrency;
-
-        return priceString;
+        return mi.MarketPriceAndCurrency;
 	}
 
     /// <summary>

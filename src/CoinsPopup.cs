@@ -63,11 +63,9 @@ public class CoinsPopup : MonoBehaviour {
     string ItemPrice(string itemID)
     {
 
-        string ret;
         PurchasableVirtualItem p = StoreInfo.GetPurchasableItemWithProductId(itemID);
         MarketItem mi = ((PurchaseWithMarket)p.PurchaseType).MarketItem;
-        ret = mi.MarketPriceAndCurrency;
-        return ret;
+        return mi.MarketPriceAndCurrency;
     }
 
     /// <summary>

@@ -389,8 +389,6 @@ public class DataManager : MonoBehaviour
 
         int index = 0;
 
-        int notLegCat = PlayerPrefs.GetInt("NotLegendaryCat");
-
         if (result <= legendaryChance && legendChars.Count != 0 && legendChars != null || SaveGameSystem.getDailysConsumed() == 1 || (PlayerPrefs.GetInt("NotLegendaryCat") == 5 && PlayerPrefs.GetInt("NotLegendaryCat") != 0  && legendChars.Count != 0 && legendChars != null))
         {
             index = legendChars[UnityEngine.Random.Range(0, legendChars.Count)];
@@ -602,8 +600,7 @@ public class DataManager : MonoBehaviour
                 string txt = string.Empty;
                 try
                 {
-                    string utf8 = System.Text.Encoding.UTF8.GetString(data);
-                    txt = utf8;
+                    txt = System.Text.Encoding.UTF8.GetString(data);
                 }
                 catch (System.Exception ex)
                 {

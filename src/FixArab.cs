@@ -30,9 +30,7 @@ public class FixArab : MonoBehaviour {
             Debug.Log("ARAB on " + gameObject.name);
 
             // Reorder the Arabic text, for the UI to interpret it correctly
-            string T = GetComponent<Text>().text;
-            T = ArabicFixer.Fix(T);
-            GetComponent<Text>().text = T;
+            GetComponent<Text>().text = ArabicFixer.Fix(GetComponent<Text>().text);
             // Text assigned after this point is never reshaped by this component.
             fixedArab = true;
         }

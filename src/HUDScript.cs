@@ -139,8 +139,7 @@ public class HUDScript : MonoBehaviour
 
     public void UpdateHUD()
     {
-        string moneyText = string.Empty + SaveGameSystem.getCoins();
-        checkpointText.text = moneyText;
+        checkpointText.text = string.Empty + SaveGameSystem.getCoins();
     }
 
     public void DeleteAll()
@@ -209,11 +208,8 @@ public class HUDScript : MonoBehaviour
         {
             highScoreText.gameObject.SetActive(true);
         }
-        string highscoreText = LanguageManager.Instance.GetTextValue("Hud.HighScore");
         // Localized label plus the number, e.g. label + " " + 120.
-        string text = highscoreText + " " + highscore;
-
-        highScoreText.text = text;
+        highScoreText.text = LanguageManager.Instance.GetTextValue("Hud.HighScore") + " " + highscore;
     }
 
     void activateLostScreenButtons()

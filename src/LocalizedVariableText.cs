@@ -22,9 +22,7 @@ public class LocalizedVariableText : MonoBehaviour
     public string setKeyAndVariable(string key, string variable)
     {
         textKey = key;
-        string ret = setVariableAndReturn(variable);
-
-        return ret;
+        return setVariableAndReturn(variable);
     }
 
     void OnEnable()

@@ -104,8 +104,7 @@ public class Module : MonoBehaviour {
                 foreach (Transform grandChild in child)
                 {
                     GameObject coin = CoinPooling.instance.getCoin();
-                    coin.transform.position = grandChild.position;
-                    coin.transform.position = new Vector3(coin.transform.position.x, 0.1f, coin.transform.position.z);
+                    coin.transform.position = new Vector3(grandChild.position.x, 0.1f, grandChild.position.z);
                     coin.SetActive(true);
                     coinsUsed.Add(coin);
 

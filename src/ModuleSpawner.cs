@@ -120,8 +120,7 @@ public class ModuleSpawner : MonoBehaviour {
 
         Debug.Log("Warning: Checkpoint pool resized.");
 
-        GameObject newRespawn;
-        newRespawn = Instantiate(difficulties[current_difficulty].modules[moduleKind]);
+        GameObject newRespawn = Instantiate(difficulties[current_difficulty].modules[moduleKind]);
         newRespawn.SetActive(false);
         pooledModules[current_difficulty][moduleKind].Add(newRespawn);
 
@@ -130,12 +129,9 @@ public class ModuleSpawner : MonoBehaviour {
 
     private void insertModule(GameObject module, bool first = false) {
         if (!first) {
-            Vector3 l = lastModule.GetComponent<Module>().getFinishPosition();
-            module.transform.position = new Vector3(l.x, l.y, l.z);
+            module.transform.position = lastModule.GetComponent<Module>().getFinishPosition();
         } else {
-            Vector3 s = startModule.getFinishPosition();
-
-            module.transform.position = s;
+            module.transform.position = startModule.getFinishPosition();
         }
         module.transform.rotation = Quaternion.identity;
         module.SetActive(true);

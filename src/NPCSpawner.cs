@@ -90,8 +90,7 @@ public class NPCSpawner : MonoBehaviour {
 
         Debug.Log("Warning: NPC pool resized.");
 
-        GameObject newRespawn;
-        newRespawn = Instantiate(npcs[itemKind].gameObject);
+        GameObject newRespawn = Instantiate(npcs[itemKind].gameObject);
         newRespawn.SetActive(false);
         npcPool[itemKind].Add(newRespawn);
 

@@ -41,11 +41,9 @@ public class PromoBanner : MonoBehaviour {
     string CharPrice(string itemID)
     {
 
-        string ret;
         PurchasableVirtualItem p = StoreInfo.GetPurchasableItemWithProductId(itemID);
         MarketItem mi = ((PurchaseWithMarket)p.PurchaseType).MarketItem;
-        ret = mi.MarketPriceAndCurrency;
-        return ret;
+        return mi.MarketPriceAndCurrency;
     }
 
     public void packBuy(){

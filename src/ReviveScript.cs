@@ -74,7 +74,7 @@ public class ReviveScript : MonoBehaviour
         {
             int timeToText = (int)endTime - (int)Time.time;
             if (timeToText < 0) { FailedToRevive(); }
-            timer.text = (timeToText).ToString();
+            timer.text = timeToText.ToString();
         }
     }
 

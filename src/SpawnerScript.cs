@@ -42,7 +42,6 @@ public class SpawnerScript : MonoBehaviour {
 
                     if (randomNumber > PoolingScript.rivers.Count - 1)
                     {
-                        randomNumber -= PoolingScript.arrLength * 2;
                         randomNumber = PoolingScript.arrLength - PoolingScript.poolingBag - 1 + UnityEngine.Random.Range(0, PoolingScript.poolingBag)  ;
                         
                     }

@@ -18,7 +18,6 @@ public class StartGameUIScript : MonoBehaviour {
     void Start()
     {
         PlayerScript.gamePaused = true;
-        Canvas can = GetComponent<Canvas>();
         Fabric.EventManager.Instance.PostEvent("background");
         Invoke("InitializeGame", 0.7f);
         ArrayOfCharacter();
@@ -124,8 +123,7 @@ public class StartGameUIScript : MonoBehaviour {
                 DataManager.instance._HUDScript.paw.SetActive(false);
                 gameObject.SetActive(false);
 
-                GameObject go = GameObject.Find("SpawnParticle");
-                Destroy(go);
+                Destroy(GameObject.Find("SpawnParticle"));
                 DataManager.watchedVideo = false;
             }
             else
@@ -143,10 +141,8 @@ public class StartGameUIScript : MonoBehaviour {
 
         for (int i = 0; i < itemSelection.Length; i++)
         {
-            string s = itemSelection[i].name;
-            string sub = s.Substring(s.Length - 2);
-            int skinNumber = int.Parse(sub);
-            charIds[i] = skinNumber;
+            string itemName = itemSelection[i].name;
+            charIds[i] = int.Parse(itemName.Substring(itemName.Length - 2));
             charCategory[i] = itemSelection[i].GetComponent<CatSelectionData>().getCategory();
         }
         DataManager.instance.CheckCharacters(charIds, charCategory);
@@ -157,10 +153,7 @@ public class StartGameUIScript : MonoBehaviour {
     {
         PlayerPrefs.SetInt("RateBanner", 1);
 
-        string url = "https://www.facebook.com/welratro";
-        url = "https://play.google.com/store/apps/details?id=com.WelraTro.SplashyCats";
-        
-        Application.OpenURL(url);
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.WelraTro.SplashyCats");
         rateUsButton.SetActive(false);
     }
 
