@@ -516,12 +516,12 @@ public class CatSelection : MonoBehaviour {
 		CatSelectionData.RestoreManualPurchase();
 	}
 
-	int CharacterPurchased(string purch){
-        if (purch == "char_american")
+	int CharacterPurchased(string productId){
+        if (productId == "char_american")
         {
             return 29;
         }
-        return System.Convert.ToInt32(purch.Substring(purch.Length - 2));
+        return System.Convert.ToInt32(productId.Substring(productId.Length - 2));
 	}
 
 	//Purchase Completed or Restore Purchase transactions

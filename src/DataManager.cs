@@ -236,10 +236,10 @@ public class DataManager : MonoBehaviour
     }
     public void BuyCharacter(int charNumber, int bonusCash = 0)
     {
-        bool skin = false;
+        bool alreadyOwned = false;
         if (SaveGameSystem.hasCat(charNumber))
         {
-            skin = true;
+            alreadyOwned = true;
         }
 
         print("bonusCash " + bonusCash);
@@ -255,7 +255,7 @@ public class DataManager : MonoBehaviour
             BuyCatIAP(bonusCash);
         }
 
-        if (skin == false)
+        if (alreadyOwned == false)
         {
             characterValue = charNumber;
             playerScript.ChangeCharSkin(characterValue);
