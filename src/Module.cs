@@ -42,11 +42,7 @@ public class Module : MonoBehaviour {
             }
             else {
                 gameObject.SetActive(false);
-                foreach (GameObject go in coinsUsed)
-                {
-                    go.SetActive(false);
-                }
-                coinsUsed.Clear();
+                releaseCoins();
                 ModuleSpawner.instance.Invoke("newModule", 0.1f);
             }
         }
@@ -72,7 +68,7 @@ public class Module : MonoBehaviour {
         return extremeCorner;
     }
 
-    // Devuelve al pool las monedas del modulo, como hace despawn
+    // Devuelve al pool las monedas del modulo (despawn y reset)
     public void releaseCoins()
     {
         foreach (GameObject go in coinsUsed)
